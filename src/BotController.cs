@@ -1,0 +1,434 @@
+using UnityEngine;
+
+public class BotController : MonoBehaviour {
+
+    //Тип бота
+    [Header("Тип бота")]
+    public BotType Type;
+    public GameObject BonusGameObject;
+    public ItemType[] BonusItems = { ItemType.FriedMeat };
+    
+	//Состояния ботов
+	public BotState State = BotState.Walk;
+	public BotAggressiveness BehaviourType = BotAggressiveness.Aggressive;
+
+    //Типы анимации
+    [Header("Тип анимации")]
+    public bool WithAnimation = false;
+    public bool IsAnimation = false;
+    public GameObject AnimationObject;
+
+    //Параметры бота
+    [Header("Настройка бота")]
+    public int Scores = 50;
+    public int HealthMax = 10;
+    public int HealthCurrent;
+    public float MoveSpeed = 1f;
+    public float WaterHeight = 0f;
+    public GameObject AttackingPlace; //Ячейка атакующего бота
+    public float FarDistance = 120f;
+    public float DistanceToFollow = 60f;
+    public float DistanceToAttack = 2.2f;
+    public float CurrentDistance = 0;
+
+    //Атака бота
+    public int Damage = 2;
+    public float AttackTime = 1.5f;
+
+    //Параметры умирающего бота
+    public bool AddForceWhenBotDie = false;
+    private bool isAlive = true;
+    private float deadTimer = 1.5f;
+
+    //Звуки
+    [Header("Звуки Атаки/Урона/Смерти")]
+    public AudioClip SoundAttack;
+    public AudioClip SoundGetHit;
+    public AudioClip SoundDeath;
+    private bool hasSound = false;
+
+    //Внутренние переменные ИИ
+    private float runSpeed = 0f;
+    public GameObject NightVision;
+    private float turnSpeed = 0f;
+    private bool canAttack = true;
+    private float attackTimer = 0f;
+    private float wtmr; //Для разворота ИИ бота
+    private float tmr; //Для смены состояний ИИ бота
+    private Transform pltr; //Трансформ игрока
+    private Quaternion tq; //Кватернион для дальнейших расчетов ротации
+    private float uwtmr = 0f; //Таймер для уничтожения ИИ
+    private AudioSource sound; //Компонент аудио
+    private Animator animator;
+    private Animation animation;
+    private Rigidbody rb;
+    private Vector3 v0;
+
+    // Use this for initialization
+    void Awake () {
+        HealthMax += MissionCheck.Instance.GameLvl * 3;
+        HealthCurrent = HealthMax;
+		pltr = GameController.Instance.pltr;
+		tq = transform.rotation;
+		sound = GetComponent<AudioSource>();
+        if (SoundAttack != null && SoundDeath  != null && SoundGetHit != null){ hasSound = true; }
+        if (IsAnimation) {
+            animation = AnimationObject.GetComponent<Animation> ();
+        } else {
+            animator = AnimationObject.GetComponent<Animator> ();
+        }
+		rb = GetComponent<Rigidbody>();
+		v0 = transform.position;
+	}
+
+	void OnEnable(){
+		State = BotState.Walk;
+		if (WithAnimation) {
+            if(IsAnimation){
+                animation.CrossFade("Walk");
+            }else{
+                animator.SetInteger("State",(int)State);
+            }
+		}
+		ChangeState(BotState.Walk);
+		runSpeed = MoveSpeed / 2f;
+	}
+	
+	private void ChangeState(BotState a){
+		State = a;
+		if (WithAnimation) {
+			if (State == BotState.Idle) {
+                if (IsAnimation) {
+                    animation.CrossFade ("Idle");
+                } else {
+                    animator.SetInteger ("State", (int)State);
+                    animator.SetFloat ("Speed", 0f);
+                }
+			} else if (State == BotState.Walk) {
+                if (IsAnimation) {
+                    animation.CrossFade ("Walk");
+                } else {
+                    animator.SetInteger ("State", (int)State);
+                    animator.SetFloat ("Speed", 0.5f);
+                }
+				turnSpeed = Random.Range(-45f, 45f);
+			} else if (State == BotState.Run) {
+                if (IsAnimation) {
+                    animation.CrossFade ("Run");
+                } else {
+                    animator.SetInteger ("State", (int)State);
+                    animator.SetFloat ("Speed", 1f);
+                }
+				turnSpeed = Random.Range(-65f, 65f);
+			} else if (State == BotState.Attack) {
+                if (IsAnimation) {
+                    animation.Play ("Attack");
+                } else {
+                    animator.SetInteger ("State", (int)State);
+                    animator.SetFloat ("Speed", 0f);
+                }
+            } else if (State == BotState.Death) {
+                if (IsAnimation) {
+                    animation.CrossFade ("Death");
+                } else {
+                    animator.SetInteger ("State", (int)State);
+                    animator.SetFloat ("Speed", 0f);
+                }
+            }
+		} else {				
+			if (State == BotState.Walk) {
+				turnSpeed = Random.Range(-45f, 45f);
+			} else if (State == BotState.Run) {
+				turnSpeed = Random.Range(-65f, 65f);
+            }
+		}
+    }
+	
+	// Update is called once per frame
+	void Update () {
+        if (GameController.Instance.playerData.gameState == GameController.GameState.GameProcess){
+			if(isAlive){
+				if (DayNightSurvival.Instance.time > 0.5) {
+					if (NightVision != null) {
+						if (NightVision.activeSelf) {
+							NightVision.SetActive (false);
+							Damage = Damage;
+						}
+					}
+				} else {
+					if (NightVision != null) {
+						if (!NightVision.activeSelf) {
+							Damage = Damage;
+							NightVision.SetActive (true);
+						}
+					}
+				}
+				
+				if(HealthCurrent > 0){
+                    uwtmr = uwtmr <= 0 ? 0 : uwtmr + Time.deltaTime;
+					if(uwtmr > 3){
+						if(BotSpawnPoint.Bots.Contains(this.gameObject)){
+							BotSpawnPoint.Bots.Remove(this.gameObject);
+						}
+						Destroy(gameObject);
+					}
+
+					CurrentDistance = Vector3.Distance(GameController.Instance.pltr.position, AttackingPlace.transform.position);
+					if(CurrentDistance > FarDistance){
+						if(BotSpawnPoint.Bots.Contains(this.gameObject)){
+							BotSpawnPoint.Bots.Remove(this.gameObject);
+						}
+						Destroy(gameObject);
+					}
+					if (HealthCurrent < HealthMax) {
+						if (BehaviourType == BotAggressiveness.Calm) {
+							BehaviourType = BotAggressiveness.Aggressive;
+						} else if (BehaviourType == BotAggressiveness.Weak) {
+							BehaviourType = BotAggressiveness.Flee;
+						}
+					}
+
+					if (State == BotState.Run) {
+						transform.rotation = Quaternion.Euler(
+							new Vector3(0, transform.rotation.eulerAngles.y + turnSpeed * Time.deltaTime, 0));
+						transform.position += transform.forward * runSpeed * 4.5f * Time.deltaTime;
+					} else if (State == BotState.Walk) {
+						transform.rotation = Quaternion.Euler(
+							new Vector3(0, transform.rotation.eulerAngles.y + turnSpeed * Time.deltaTime, 0));
+						transform.position += transform.forward * runSpeed * 2.5f * Time.deltaTime;
+					}
+
+					wtmr = wtmr <= 0 ? 0 : wtmr - Time.deltaTime;
+					if (wtmr == 0) {
+						tmr += Time.deltaTime;
+						if (tmr > 2) {
+							tmr = 0;
+							int tm = Random.Range (0, 10);
+						
+							if (tm == 1) {
+								if (Type != BotType.Animal) {
+									ChangeState (BotState.Walk);
+								} else {
+									ChangeState (BotState.Idle);
+								}
+							} else if (tm == 2) {
+								ChangeState (BotState.Run);
+							} else if (tm == 3) {
+								ChangeState (BotState.Walk);
+							}
+						}
+					
+						if(CurrentDistance < DistanceToFollow){									
+							if(BehaviourType == BotAggressiveness.Aggressive){
+
+                                //Ускоренное перемещение
+		                        runSpeed = MoveSpeed;
+
+                                //Движение для рыбы сложнее
+		                        if (Type == BotType.Fish) {
+                                    if (Mathf.Abs(transform.position.y - pltr.position.y) > 1) {
+                                        if (CurrentDistance > DistanceToAttack * 2) {
+                                            if (transform.position.y > pltr.position.y - 0.5f) {                                            
+                                                rb.AddForce(new Vector3(0, -100 * Time.deltaTime, 0));
+                                            } else {
+                                                rb.AddForce(new Vector3(0, 100 * Time.deltaTime, 0));
+                                            }
+                                        }
+                                    } else {
+                                        if (CurrentDistance > DistanceToAttack * 2) {
+                                            transform.rotation = Quaternion.LookRotation(GameController.Instance.pltr.position - transform.position, Vector3.up);                                       
+                                        }
+                                    }
+                                } else {
+                                    //Движение по ходу игрока для других ботов
+                                    transform.rotation = Quaternion.LookRotation(GameController.Instance.pltr.position - transform.position, Vector3.up);                                    
+                                }
+
+                                //Не уходит в наклон Null
+                                tq = transform.rotation;
+                                transform.rotation = Quaternion.Euler(new Vector3(0, tq.eulerAngles.y, 0));
+
+				                //Таймер атаки
+				                attackTimer = attackTimer <= 0 ? 0 : attackTimer - Time.deltaTime;
+                                canAttack = attackTimer == 0 ? true : false;
+
+                                //Атакуем игрока, если может и не атакует ничего кроме него
+                                if (canAttack) {
+				                   if(CurrentDistance < DistanceToAttack){
+                                        PlaySound (SoundAttack);
+					                    ChangeState (BotState.Attack);
+					                    canAttack = false;
+					                    attackTimer = AttackTime;
+					                    GameController.Instance.playerData.ChangeHealth(-Damage);
+				                    }else if(State == BotState.Attack || State == BotState.Idle){
+					                    ChangeState(BotState.Walk);
+				                    }
+                                }
+
+				                //Стоим перед игроком, если уже лезем на него
+				                if(CurrentDistance < DistanceToAttack * 0.5f){
+					                runSpeed = 0f;
+				                }else{
+					                runSpeed = MoveSpeed;
+				                }
+
+				            }else if(CurrentDistance < DistanceToFollow && BehaviourType == BotAggressiveness.Flee){
+                                //Не уходит в наклон Null
+                                transform.rotation = Quaternion.Euler(new Vector3(0, tq.eulerAngles.y, 0));
+				                transform.rotation = Quaternion.LookRotation(GameController.Instance.pltr.position - transform.position, Vector3.up);
+
+                                //Меняем вектор на обратный
+                                tq = transform.rotation;
+				                transform.rotation = Quaternion.Euler(new Vector3(0, tq.eulerAngles.y + 180, 0));
+
+                                runSpeed = MoveSpeed;
+
+                            } else {
+					            runSpeed = MoveSpeed;
+				            }
+
+			            }
+
+			            if (Type != BotType.Fish) {                            
+                            //Уничтожаем бота, если он утонул
+				            if(transform.position.y < WaterHeight-2.5f){
+					            if(BotSpawnPoint.Bots.Contains(this.gameObject)){
+						            BotSpawnPoint.Bots.Remove(this.gameObject);
+					            }
+					            Destroy(gameObject);
+				            }
+			            } else {
+                            //Выравниваем его, чтобы не улетал вверх
+				            if(transform.position.y > WaterHeight){
+					            transform.position = new Vector3(transform.position.x, WaterHeight, transform.position.z);
+				            }				
+			            }					
+		            }
+		        }else{
+			        Death();
+		        }
+            }else{
+				DelayedDestroy ();
+			}
+		}
+	}
+
+    //Звуки
+    private void PlaySound(AudioClip clip) {
+        if (hasSound) {
+            if(sound.clip == null || sound.clip.name != clip.name){
+                sound.clip = clip;
+            }            
+            sound.Play ();
+        }
+    }
+
+
+    //Смерть поведения бота
+    private void Death(){
+		isAlive = false;
+		GameController.Instance.AddBotCounter();
+		GameController.Instance.scores += Scores;
+		GameController.Instance.PlayerXPAdd(Scores);
+		GameObject.Find("GBNFlurry").GetComponent<GBNFlurry>().pSetEventKeyVal("KillAnimal", gameObject.name);
+        foreach (var item in BonusItems) {
+            GameController.Instance.LootTheItem(item);
+        }
+        if(BonusGameObject != null) {
+            Instantiate(BonusGameObject, transform.position, Quaternion.identity);
+        }
+		this.GetComponent<Rigidbody>().useGravity =  true;
+		State = BotState.Death;
+        if (hasSound) {
+            PlaySound (SoundDeath);
+        }
+        if (AddForceWhenBotDie) {
+            this.GetComponent<Rigidbody> ().constraints = RigidbodyConstraints.None;
+            this.GetComponent<Rigidbody> ().AddForce (0, 100, 0); 
+            this.GetComponent<Rigidbody> ().AddTorque (200,100,375);
+
+        }
+        if (WithAnimation) {
+            if(IsAnimation){
+                animation.CrossFade("Death");
+            }else{
+                animator.SetInteger("State",(int)State);
+            }
+        }
+
+    }
+        
+
+	//Получение урона
+	public void GetHit(int dmg){
+		HealthCurrent -= dmg;
+        if (HealthCurrent < 0) {
+            HealthCurrent = 0;
+        }
+        PlaySound (SoundGetHit);
+	}
+
+	//Задержка перед удалением бота после зачистки миссии
+	private void DelayedDestroy(){
+		deadTimer -= Time.deltaTime;
+		if(deadTimer < 0){
+			if(BotSpawnPoint.Bots.Contains(this.gameObject))
+				BotSpawnPoint.Bots.Remove(this.gameObject);
+			Destroy(gameObject);
+		}
+	}
+
+	private void OnTriggerEnter(Collider col){
+		if (col.tag != "Player") {
+			if (HealthCurrent > 0) {
+				if (col.name == "WATER" && Type != BotType.Fish) {
+					wtmr = 5f;
+					turnSpeed = 0;
+					//Уходим от воды
+					tq = transform.rotation;
+					transform.rotation = Quaternion.Euler (new Vector3 (0, tq.eulerAngles.y + 180, 0));
+				} else {
+					if (WithAnimation == false) {
+						if (Type != BotType.Animal) {
+							wtmr = 10f;
+							turnSpeed = 0;
+							//Обходим любой триггер
+							tq = transform.rotation;
+							transform.rotation = Quaternion.Euler (new Vector3 (0, tq.eulerAngles.y + 180 + Random.Range (-50, 50), 0));
+						}
+					}
+				}
+			}
+		}
+	}
+
+
+	private void OnTriggerExit(Collider col) {
+ 	    if (col.tag != "Player") {
+			if (HealthCurrent > 0) {
+				if (col.tag == "botBorder" && Type != BotType.Fish) {
+					uwtmr = 0;
+				}
+			}
+		}
+	}
+
+
+	private void OnCollisionEnter(Collision col){
+		if (!WithAnimation) {
+			if (Type != BotType.Animal) {
+				if (wtmr == 0f) {
+					wtmr = 3f;
+					turnSpeed = 0;
+					//Избегаем столкновения - обходим
+					tq = transform.rotation;
+					transform.rotation = Quaternion.Euler (new Vector3 (0, tq.eulerAngles.y + 180 + Random.Range (-50, 50), 0));
+				}
+			}
+		}
+	}
+
+    public void SetActive(bool on) {
+        isAlive = on;
+    }
+}
