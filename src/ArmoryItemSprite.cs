@@ -38,6 +38,7 @@ public class ArmoryItemSprite : MonoBehaviour
             GameController.Instance.LootTheItem(Type);          
 
             GameController.Instance.playerData.ChangeMaxStats(-clothingItem.AddHealth, -clothingItem.AddEnergy, -clothingItem.AddWarm, -clothingItem.WarmCoaf);
+            Type = ItemType.Fists;
         }//if != Fists    
     }
 }

@@ -188,6 +188,7 @@ public class BotSpawnPoint : MonoBehaviour
 
 					// Tracked for the spacing check and null cleanup above.
 					bots.Add(g);
+					Bots.Add(g);
 				}
 				}
 			}

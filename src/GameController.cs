@@ -8,6 +8,8 @@ using System.Linq;
 [RequireComponent(typeof(PlayerData))]
 public class GameController : MonoBehaviour
 {
+    public enum GameState { GameProcess, Pause }
+
     private static GameController _instance;
 
     public static GameController Instance
@@ -334,6 +336,7 @@ public class GameController : MonoBehaviour
         }
 
  
+        foreach (Slot it in Enum.GetValues(typeof(Slot))) PlayerPrefs.DeleteKey(it.ToString());
         foreach (Slot it in Slots.Keys)
         {
             PlayerPrefs.SetString(it.ToString(), Slots[it].ToString());
@@ -524,6 +527,9 @@ public class GameController : MonoBehaviour
                 {
                     if (loo.doDestroyObject)// Если объект поднимают , а не открывают
                     {
+                        if (!loo.canLoot) return;
+                        loo.canLoot = false;
+                        loo.lootsCount--;
                         weaponController.playingPanel.SetActive(true);
                         if (loo.type == ItemType.Fish)
                         {
@@ -532,7 +538,7 @@ public class GameController : MonoBehaviour
                         }
                         else LootTheItem(loo);
                         SetPause(false);
-                        if (!loo.IsWater) Destroy(loo.gameObject);
+                        if (loo.parentSI != null) loo.parentSI.SetActive(false); else if (!loo.IsWater) Destroy(loo.gameObject);
                         btnLoot.SetActive(false);
                     }
                     else
@@ -561,7 +567,7 @@ public class GameController : MonoBehaviour
                     {
                         lootsInRange.Remove(col1);
                     }
-                    if (loo != null && loo.doDestroyObject && loo.type != ItemType.Bottle && loo.type != ItemType.Fish)
+                    if (loo != null && loo.doDestroyObject && loo.type != ItemType.Bottle && loo.type != ItemType.Fish && loo.parentSI == null)
                     {
                        
                         Destroy(col1.gameObject);
@@ -954,7 +960,7 @@ public class GameController : MonoBehaviour
         else
         {
             Time.timeScale = 1;
-            playerData.gameState = GameState.Play;
+            playerData.gameState = GameState.GameProcess;
             save.enabled = false;
             ShowJOY();
         }

@@ -42,6 +42,17 @@ public class ClothesStats : ItemStats
     public Slot slot;
 }
 
+[Serializable]
+public class FoodStats : ItemStats
+{
+    // Added to the player's stats when eaten (GameController.Eat)
+    public int healingAmount;
+    public int energyAmount;
+    public int fulnessAmount;
+    public int oxygenAmount;
+    public int waterAmount;
+}
+
 public class ItemsSetup : MonoBehaviour
 {
 

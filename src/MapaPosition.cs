@@ -10,7 +10,7 @@ public class MapaPosition : MonoBehaviour {
     Transform tr;
     public Transform pltr;
     RectTransform rt;
-    void Start () {
+    void Awake () {
         tr = transform;
         pltr = GameObject.Find("FPSController").transform;
     }

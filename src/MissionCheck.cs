@@ -145,22 +145,22 @@ public class MissionCheck : MonoBehaviour
             if (Random.Range(0, 100) > 50)
             {
                 spawnobjects[sfc].transform.position = spawnPoints[sc].transform.position;
-                sfc++;
                 sp0++;
                 sc -= sco;
-                sc += pointCount[sfc];
+                sc += pointCount[sfc++];
                 sco = 0;
+                continue;
             }
-            else if (sco == pointCount[sfc])
+            else if (sco == pointCount[sfc] - 1)
             {
-                // Reached when the offset equals the group's point count, so a placement happens
-                // even if every roll failed.
+                // Reached at the group's last point, so a placement happens even if every roll
+                // failed.
                 spawnobjects[sfc].transform.position = spawnPoints[sc].transform.position;
-                sfc++;
                 sp0++;
                 sc -= sco;
-                sc += pointCount[sfc];
+                sc += pointCount[sfc++];
                 sco = 0;
+                continue;
             }
             sco++;
             sc++;

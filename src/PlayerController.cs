@@ -155,6 +155,7 @@ public class PlayerController : MonoBehaviour
         {
             Water = true;
         }
+        if (Coll.CompareTag("Loot")) GameController.Instance.ProcessLoot(Coll, true);
     }
 
     public void OnTriggerExit(Collider Coll)
@@ -163,6 +164,7 @@ public class PlayerController : MonoBehaviour
         {
             Water = false;
         }
+        if (Coll.CompareTag("Loot")) GameController.Instance.ProcessLoot(Coll, false);
     }
 
 }

@@ -45,6 +45,7 @@ public class Sleeping : MonoBehaviour {
         {
             // The sleep button shows only while the player is inside the bed trigger.
             GameController.Instance.btnSleep.SetActive(true);
+            GameController.Instance.bbed = this;
         }
     }
 

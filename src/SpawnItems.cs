@@ -6,12 +6,14 @@ public class SpawnItems : MonoBehaviour {
 	public bool doRespawn = true;
 	public GameObject itemGO;
 	float _respawnTimer;
+	LootItem li;
 	public float respawnTimerBase = 90.0f;
 	public float randomModifier = 10.0f;
 	// Use this for initialization
 	void Awake () {
 		_respawnTimer = respawnTimerBase;
-		LootItem li = itemGO.GetComponent<LootItem>();
+		li = itemGO.GetComponent<LootItem>();
+		li.parentSI = this;
 
 	}
 	
@@ -33,6 +35,7 @@ public class SpawnItems : MonoBehaviour {
 	public void SetActive(bool on)
 	{
 		itemGO.SetActive(on);
+		if (on) li.canLoot = true;
 
 		itemTaken = !on;
 	}

@@ -9,6 +9,7 @@ namespace AdvertisingPack
     {
         private static bool printDebug = false;
         private Settings fyberSettings = null;
+        public string appId = "";
 		private InterstitialProcess interstitialProccess;
 
 		private int invokeInterstitialAfterLoad = 0;
@@ -44,15 +45,48 @@ namespace AdvertisingPack
 
 		public override void Init()
 		{
+			fyberSettings = Fyber.With(appId).Start();
+			FyberCallback.AdStarted += OnAdStarted;
+			FyberCallback.AdFinished += OnAdFinished;
+			FyberCallback.AdAvailable += OnAdAvailable;
+			FyberCallback.AdNotAvailable += OnAdNotAvailable;
+			FyberCallback.RequestFail += OnRequestFail;
+			FyberCallback.NativeError += OnNativeError;
+
+			interstitialProccess = new InterstitialProcess();
+			rewardedVideoProcess = new RewardedVideoProcess();
+			interstitialProccess.ExecuteCommand (Command.Request);
+			rewardedVideoProcess.ExecuteCommand (Command.Request);
 		}
 
+		/// <summary>
+		/// A ready ad starts now; otherwise the ask is recorded and the ad starts if it loads within
+		/// awaitLoading seconds.
+		/// </summary>
 		public override void ShowInterstitial()
 		{
+			if (IsInterstitialReady())
+			{
+				interstitialProccess.ExecuteCommand (Command.Invoke);
+			}
+			else
+			{
+				invokeInterstitialAfterLoad = timestamp;
+				interstitialProccess.ExecuteCommand (Command.Request);
+			}
 		}
 
 		public override void ShowRewardedVideo()
 		{
-			
+			if (IsRewardedVideoReady())
+			{
+				rewardedVideoProcess.ExecuteCommand (Command.Invoke);
+			}
+			else
+			{
+				invokeRewardedVideoAfterLoad = timestamp;
+				rewardedVideoProcess.ExecuteCommand (Command.Request);
+			}
 		}
 
 		public override bool IsInterstitialReady()
@@ -104,10 +138,12 @@ namespace AdvertisingPack
 			switch (ad.AdFormat) 
 			{
 			case FyberPlugin.AdFormat.INTERSTITIAL:
+				invokeInterstitialAfterLoad = 0;
 				OnInterstitialImpression.Invoke ();
 				interstitialProccess.ExecuteCommand (Command.Show);
 				break;
 			case FyberPlugin.AdFormat.REWARDED_VIDEO:
+				invokeRewardedVideoAfterLoad = 0;
 				OnRewardedVideoImpression.Invoke ();
 				rewardedVideoProcess.ExecuteCommand (Command.Show);
 				break;

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Kept for GameController.healthBarForResources, which nothing reads.
+/// </summary>
+public class HealthBarResources : MonoBehaviour
+{
+}
