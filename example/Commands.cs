@@ -108,7 +108,9 @@ public static class Commands
                 return true;
             case "screen":
                 if (a.Length != 2) return false;
-                Screen(Find(a[1]).transform, 0);
+                GameObject shown = Find(a[1]);
+                if (shown.activeInHierarchy)   // only what is on the screen
+                    Screen(shown.transform, 0);
                 return true;
             case "net":
                 if (a.Length != 2 || (a[1] != "on" && a[1] != "off")) return false;
@@ -227,7 +229,8 @@ public static class Commands
         if (a.Length != (set ? 5 : 4))
             return false;
         GameObject go = Find(a[1]);
-        Component c = go.GetComponents<Component>().FirstOrDefault(k => k.GetType().Name == a[2]);
+        // The components by type name, and the GameObject itself as "GameObject"
+        object c = a[2] == "GameObject" ? go : (object)go.GetComponents<Component>().FirstOrDefault(k => k.GetType().Name == a[2]);
         if (c == null)
             throw new Exception("No component " + a[2] + " on " + go.name);
         FieldInfo field = c.GetType().GetField(a[3], BindingFlags.Public | BindingFlags.Instance);

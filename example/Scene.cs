@@ -45,7 +45,6 @@ public static class Scene
 
         DayNightSurvival daynight = Make("DayNightSurvival").AddComponent<DayNightSurvival>();
         daynight.dayLength = 600;
-        daynight.time = 0.6f;
         Make("GBNFlurry").AddComponent<GBNFlurry>();
         Make("FlurryAdapter").AddComponent<FlurryAdapter>();
         ItemsSetup items = Make("ItemsSetup").AddComponent<ItemsSetup>();
@@ -133,7 +132,7 @@ public static class Scene
 
         // ---- Animals ----
         SpawnPoint("SpawnRandom", BotType.Random, 0, 0, 100).BotSpawns = new[] { wolf, deer };
-        SpawnPoint("SpawnFish", BotType.Fish, 150, -5, 0);
+        SpawnPoint("SpawnFish", BotType.Fish, 110, -5, 0);
         SpawnPoint("SpawnBird", BotType.Bird, -100, 0, 0);
 
         // ---- Forest ----
@@ -187,6 +186,7 @@ public static class Scene
         gc.CookButton = Make("CookButton", game);
         gc.CookButton.AddComponent<Button>();
         gc.savebar = Bar("SaveBar", game);
+        gc.savebar.gameObject.SetActive(false);   // shown by a save
         gc.save = Label("SaveText", game, "Saved");
         gc.textSleeping = Label("Sleeping", game, "Sleeping...").gameObject;
         gc.textSleeping.SetActive(false);
@@ -237,7 +237,7 @@ public static class Scene
         backpackBox.AddComponent<InventoryBackpackBox>().itemPrefab = itemPrefab;
         backpackBox.AddComponent<GridLayoutGroup>();
 
-        gc.intro = Make("Intro", canvas);
+        gc.intro = Make("Intro", canvas, active: false);
         gc.tutor = Make("Tutor", canvas, active: false);
         gc.ScreenLose = Make("ScreenLose", canvas, active: false);
         gc.textToNewLife = Label("NewLifePrice", gc.ScreenLose);

@@ -49,6 +49,9 @@ public class InventoryBackpack : InventoryPanel
 	public void RemoveItemFull(ItemType type)
 	{
 		UpdateItemCount(type, 0);
+		// The quick panel mirrors the backpack (InventoryItem.Poot tells only the backpack)
+		if (GetType() == typeof(InventoryBackpack))
+			InventoryHotPanel.Instance.UpdateItemCount(type, 0);
 	}
 
 	/// <summary>

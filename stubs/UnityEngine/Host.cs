@@ -23,8 +23,6 @@ namespace UnityEngine
         /// <summary>What Resources.Load finds, by path.</summary>
         public static Dictionary<string, Object> Resources = new Dictionary<string, Object>();
 
-        public static bool Building => building;
-
         static bool Quiet => building || suspended > 0;
 
         // ---- scene ----
@@ -293,8 +291,11 @@ namespace UnityEngine
                 var go = objects[i];
                 if (!go.Live) continue;
                 if (wantObjects) yield return go;
-                foreach (var c in go.components.ToArray())
+                for (int k = 0; k < go.components.Count; k++)
+                {
+                    var c = go.components[k];
                     if (!c.destroyed && type.IsInstanceOfType(c)) yield return c;
+                }
             }
         }
 

@@ -338,6 +338,10 @@ namespace UnityEngine
 
     static class F
     {
-        internal static string One(float v) => v.ToString("F1", CultureInfo.InvariantCulture);
+        internal static string One(float v)
+        {
+            var s = v.ToString("F1", CultureInfo.InvariantCulture);
+            return s == "-0.0" ? "0.0" : s;
+        }
     }
 }
