@@ -139,6 +139,7 @@ public static class Commands
         {
             Host.ClearScene();
             Scene.Build();
+            Host.RunFrame();   // as the start does after its first build
         }
         else
         {
@@ -260,7 +261,7 @@ public static class Commands
         GameObject go = t.gameObject;
         string line = new string(' ', depth * 2) + go.name;
         Text text = go.GetComponent<Text>();
-        if (text != null)
+        if (text != null && text.enabled)
             line += " \"" + (text.text ?? "").Replace("\n", "\\n") + "\"";
         InventoryItem item = go.GetComponent<InventoryItem>();
         if (item != null)

@@ -241,6 +241,7 @@ public static class Scene
         gc.tutor = Make("Tutor", canvas, active: false);
         gc.ScreenLose = Make("ScreenLose", canvas, active: false);
         gc.textToNewLife = Label("NewLifePrice", gc.ScreenLose);
+        Make("BtnMenu", gc.ScreenLose).AddComponent<LevelLoader>();
         gc.ScreenWin = Make("ScreenWin", canvas, active: false);
         GameObject shop = Make("Mag", canvas, active: false);
         Shop("BuyWood", shop, gc, ItemType.Wood, "Wood", 5, 100);
