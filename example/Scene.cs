@@ -85,6 +85,8 @@ public static class Scene
         uw.rainSnd.AddComponent<AudioSource>();
         uw.underWaterSnd = Make("UnderWaterSound", cam, active: false);
         uw.underWaterSnd.AddComponent<AudioSource>();
+        uw.fogColorUnder = new Color(0, 0.3f, 0.4f);
+        uw.fogColorOver = Color.gray;
         GameObject creatorTarget = Make("CreatorTarget", player, 0, -1, 3);   // on the ground, 3 ahead
 
         GameObject creatorGo = Make("Creator");

@@ -1,0 +1,148 @@
+using UnityEngine;
+using Xunit;
+
+public class SurvivalTests : GameTest
+{
+    [Fact]
+    public void StatsRunDownHurtAtZeroEatingRaisesPauseHolds()
+    {
+        var f = Player.fulnessCurrent;
+        Run("seconds 5");
+        Assert.Equal(f, Player.fulnessCurrent);
+        Play();
+        Run("seconds 10");
+        Assert.Equal(95, Player.fulnessCurrent, 1);
+        Assert.Equal(93, Player.waterCurrent, 1);
+        Assert.Contains("FoodBar 94/100", Screen("FoodBar"));
+        Assert.Contains("WaterBar 92/100", Screen("WaterBar"));
+        Assert.Equal(100, Player.healthCurrent);
+
+        Run("set GameController PlayerData fulnessCurrent 0", "seconds 2");
+        Assert.Equal(96, Player.healthCurrent, 1);
+        Assert.Equal(0, Player.fulnessCurrent);
+        Run("click GameController LootTheItem Meat", "click HotPanel/Meat ItemClick", "frames 1");
+        Assert.Equal(10, Player.fulnessCurrent, 1);
+        Assert.Contains("FoodBar 9/100", Screen("FoodBar"));
+        var health = Player.healthCurrent;
+
+        Run("click GameController SetPause true", "show Inventory", "seconds 5");
+        Assert.Equal(10, Player.fulnessCurrent, 1);
+        Assert.Equal(health, Player.healthCurrent);
+        Run("click FPSController CloseInventory", "seconds 1");
+        Assert.True(Player.fulnessCurrent < 9.9f);
+
+        Run("set GameController PlayerData waterCurrent 99", "click GameController LootTheItem Bottle",
+            "click HotPanel/Water ItemClick", "frames 1");
+        Assert.Equal(100, Player.waterCurrent, 0);
+    }
+
+    [Fact]
+    public void ColdZoneSetsWarmthClothesHelpLeavingRestores()
+    {
+        Play();
+        Run("move FPSController 25 1 -60 1");
+        Assert.Equal(0, Player.WarmResistance);
+        Run("set GameController PlayerData warmCurrent 1", "seconds 3");
+        Assert.Equal(0, Player.warmCurrent);
+        Assert.Equal(96, Player.healthCurrent, 0);
+        Assert.Contains("WarmBar 0/100", Screen("WarmBar"));
+
+        Run("click GameController LootTheItem YBody", "click HotPanel/Jacket ItemClick", "seconds 12");
+        Assert.Equal(10, Player.warmCurrent, 1);
+        var health = Player.healthCurrent;
+        Run("seconds 2");
+        Assert.Equal(health, Player.healthCurrent);
+
+        Run("move FPSController 0 1 0 1");
+        Assert.Equal(50, Player.WarmResistance);
+        Run("seconds 5");
+        Assert.Equal(15, Player.warmCurrent, 0);
+    }
+
+    [Fact]
+    public void WadingCostsEnergyByWeightNotStillOrInBoat()
+    {
+        Play();
+        Run("move FPSController 110 1 0 1", "set FPSController PlayerController weight 2");
+        var e = Player.energyCurrent;
+        Run("move FPSController 130 1 0 100");
+        Assert.Equal(e - 10, Player.energyCurrent);
+        Run("seconds 4");
+        Assert.Equal(e - 10, Player.energyCurrent);
+
+        Run("move FPSController 110 1 0 1", "click GameController LootTheItem Boat", "click HotPanel/Boat ItemClick",
+            "frames 2", "click Creator CreateObj", "move FPSController 110 1 3 1");
+        Assert.True(Game.playerController.inboat);
+        e = Player.energyCurrent;
+        Run("axis Vertical 1", "seconds 2", "axis Vertical 0");
+        Assert.True(Game.playerController.transform.position.z > 10);
+        Assert.Equal(e, Player.energyCurrent);
+    }
+
+    [Fact]
+    public void UnderWaterSwitchesFogSoundsRainAndBack()
+    {
+        Play();
+        var cam = Find("MainCamera").GetComponent<UnderwaterCamera>();
+        Run("move FPSController 120 -3 0 1");
+        Assert.Equal("MainCamera\n  UnderWaterSound\n", Screen("MainCamera").Replace("\r", ""));
+        Assert.Equal(cam.fogColorUnder, RenderSettings.fogColor);
+        Assert.Equal(0.05f, RenderSettings.fogDensity);
+        Assert.Equal(CameraClearFlags.SolidColor, cam.GetComponent<Camera>().clearFlags);
+
+        Run("move FPSController 120 1 0 1");
+        Assert.Equal("MainCamera\n  RainParticles\n  RainSound\n", Screen("MainCamera").Replace("\r", ""));
+        Assert.Equal(cam.fogColorOver, RenderSettings.fogColor);
+        Assert.Equal(0.005f, RenderSettings.fogDensity);
+        Assert.Equal(CameraClearFlags.Nothing, cam.GetComponent<Camera>().clearFlags);
+        RenderSettings.fogColor = Color.gray;
+        RenderSettings.fogDensity = 0.01f;
+    }
+
+    [Fact]
+    public void DayRunsWrapsAndCountsDaysAddTimeMoves()
+    {
+        var day = DayNightSurvival.Instance;
+        Play();
+        var t = day.time;
+        Run("seconds 6");
+        Assert.Equal(t + 0.01f, day.time, 4);
+        Run("set DayNightSurvival DayNightSurvival time 0.995", "seconds 6");
+        Assert.Equal(0.005f, day.time, 3);
+        Assert.Equal(2, Game.Day);
+        Run("click DayNightSurvival AddTime 0.3");
+        Assert.Equal(0.305f, day.time, 3);
+        Run("click DayNightSurvival AddTime 1.8");
+        Assert.Equal(0.105f, day.time, 3);
+        Assert.Equal(4, Game.Day);
+    }
+
+    [Fact]
+    public void DeathOnceNewLifePaysOrDoesNothingRewardAdds()
+    {
+        Play();
+        Run("set GameController PlayerData healthCurrent 0", "frames 3");
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(output.ToString(), "YOU DIE!"));
+        Assert.Contains("NewLifePrice \"100\"", Screen("ScreenLose"));
+        Assert.False(Game.joy.GetComponent<Canvas>().enabled);
+        Assert.False(Game.joystickImage.enabled);
+        Assert.Equal(0, Time.timeScale);
+        Assert.False(Game.playerController.isActive);
+
+        Run("click GameController NewLife");
+        Assert.True(Game.ScreenLose.activeSelf);
+        Assert.Equal(0, Player.healthCurrent);
+        Run("click GameController GetReward");
+        Assert.Equal(100, Game.scores);
+        Run("click GameController NewLife", "frames 2");
+        Assert.Equal(0, Game.scores);
+        Assert.False(Game.ScreenLose.activeSelf);
+        Assert.True(Game.joy.GetComponent<Canvas>().enabled);
+        Assert.Equal(1, Time.timeScale);
+        Assert.Equal(100, Player.healthCurrent, 0);
+
+        Game.scores = 250;
+        Run("set GameController PlayerData healthCurrent 0", "frames 1");
+        Assert.Contains("NewLifePrice \"300\"", Screen("ScreenLose"));
+    }
+}
