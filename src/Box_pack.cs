@@ -152,8 +152,8 @@ public class Box_pack : InventoryPanel
 
 
     /// <summary>
-    /// Adds count to an existing stack. A new stack is made only while a slot is free. CanPoot is
-    /// set only on the new-stack path, so merging leaves its previous value for Poot to read.
+    /// Adds count to an existing stack. A new stack is made only while a slot is free. CanPoot
+    /// tells Poot whether the crate took the stack.
     /// </summary>
     public void UpdateItemCount(ItemType type, int count)
     {
@@ -161,6 +161,7 @@ public class Box_pack : InventoryPanel
         if (itemsDictionary.ContainsKey(type))
         {
             item = itemsDictionary[type];
+            CanPoot = true;
             if (count <= 0)
             {
                 itemsDictionary.Remove(type);
