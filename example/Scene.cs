@@ -132,7 +132,7 @@ public static class Scene
 
         // ---- Animals ----
         SpawnPoint("SpawnRandom", BotType.Random, 0, 0, 100).BotSpawns = new[] { wolf, deer };
-        SpawnPoint("SpawnFish", BotType.Fish, 110, -5, 0);
+        SpawnPoint("SpawnFish", BotType.Animal, 110, -5, 0);   // below the water: it spawns fish
         SpawnPoint("SpawnBird", BotType.Bird, -100, 0, 0);
 
         // ---- Forest ----
