@@ -137,7 +137,7 @@ public class Creator : MonoBehaviour {
 
     public void CreateObj()
     {
-        obj.transform.rotation = new Quaternion(obj.transform.rotation.x, transform.rotation.y, obj.transform.rotation.z, obj.transform.rotation.w);
+        obj.transform.rotation = Quaternion.Euler(obj.transform.eulerAngles.x, transform.eulerAngles.y, obj.transform.eulerAngles.z);
         // Subtracting offsetPosition puts obj at the target position without the preview offset.
         obj.transform.position = transform.position - offsetPosition;
         transform.localScale = new Vector3(0f, 0f, 0f);
