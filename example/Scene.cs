@@ -266,13 +266,13 @@ public static class Scene
         mission.pointCount = new[] { 2, 3 };
         mission.spawnobjects = new[] { MapPiece(1, pointX[0], map, gc), MapPiece(2, pointX[2], map, gc) };
         mission.encountersNeed = 2;
-        mission.BossLocation = Make("BossLocation", null, -60, 0, 80);
+        mission.BossLocation = Make("BossLocation", null, -60, 0, 160);
         mission.Boss = new[] { boss };
-        mission.boss = Make("BossTarget", null, -60, 3, 80, active: false);
-        mission.Lock = Make("Lock", null, -60, 1, 80);
+        mission.boss = Make("BossTarget", null, -60, 3, 160, active: false);
+        mission.Lock = Make("Lock", null, -60, 1, 160);
         Box(mission.Lock, new Vector3(2, 2, 2), false);
         mission.WinScreen = gc.ScreenWin;
-        GameObject treasure = Make("Treasure", null, -60, 1, 80);
+        GameObject treasure = Make("Treasure", null, -60, 1, 160);
         Box(treasure, Vector3.one, true);
         treasure.AddComponent<MissionEncounter_Tresure>();
 
