@@ -14,7 +14,7 @@ public abstract class GameTest
 
     protected GameTest()
     {
-        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "game-tests.prefs"));
+        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId + ".prefs"));
         PlayerPrefs.DeleteAll();
         Host.ClearScene();
         Host.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
