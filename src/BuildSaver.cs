@@ -15,9 +15,7 @@ public class BuildSaver : MonoBehaviour
         int count = PlayerPrefs.GetInt("BuildCount", 0);
         for (int i = 0; i < count; i++)
         {
-            string[] parts = PlayerPrefs.GetString("Build" + i, "").Split(';');
-            if (parts.Length < 7)
-                continue;
+            string[] parts = PlayerPrefs.GetString("Build" + i).Split(';');
 
             Build build = new Build();
             build.it = ItemsSetup.Instance.GetType(parts[0]);
@@ -28,10 +26,7 @@ public class BuildSaver : MonoBehaviour
             build.b = Parse(parts[5]);
             build.c = Parse(parts[6]);
 
-            GameObject prefab = ItemsSetup.Instance.itemsDictionary[build.it].prefab;
-            if (prefab == null)
-                continue;
-            Instantiate(prefab, new Vector3(build.x, build.y, build.z), Quaternion.Euler(build.a, build.b, build.c));
+            Instantiate(ItemsSetup.Instance.itemsDictionary[build.it].prefab, new Vector3(build.x, build.y, build.z), Quaternion.Euler(build.a, build.b, build.c));
             builds.Add(build);
         }
     }
@@ -47,19 +42,10 @@ public class BuildSaver : MonoBehaviour
         build.a = e.x;
         build.b = e.y;
         build.c = e.z;
+        PlayerPrefs.SetString("Build" + builds.Count, string.Join(";", new string[] {
+            type.ToString(), Format(build.x), Format(build.y), Format(build.z), Format(build.a), Format(build.b), Format(build.c) }));
         builds.Add(build);
-        Save();
-    }
-
-    void Save()
-    {
         PlayerPrefs.SetInt("BuildCount", builds.Count);
-        for (int i = 0; i < builds.Count; i++)
-        {
-            Build b = builds[i];
-            PlayerPrefs.SetString("Build" + i, string.Join(";", new string[] {
-                b.it.ToString(), Format(b.x), Format(b.y), Format(b.z), Format(b.a), Format(b.b), Format(b.c) }));
-        }
     }
 
     static string Format(float f)

@@ -25,8 +25,7 @@ public class DayNightSurvival : MonoBehaviour
 
     void Update()
     {
-        if (dayLength > 0)
-            AddTime(Time.deltaTime / dayLength);
+        AddTime(Time.deltaTime / dayLength);
     }
 
     public void AddTime(float t)

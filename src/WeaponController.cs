@@ -51,24 +51,12 @@ public class WeaponController : MonoBehaviour
     /// </summary>
     public void Fire()
     {
-        if (currentWeaponId < 0 || currentWeaponId >= weapons.Length)
-            return;
-
-        ItemStats stats;
-        if (!ItemsSetup.Instance.itemsDictionary.TryGetValue(weapons[currentWeaponId].type, out stats))
-            return;
-
-        ItemType bullet = stats.bullettype;
-        if (bullet == ItemType.Fists || !InventoryBackpack.Instance.itemsDictionary.ContainsKey(bullet))
-            return;
-
-        if (GameController.Instance.ConsumeItem(bullet))
+        ItemType bullet = ItemsSetup.Instance.itemsDictionary[weapons[currentWeaponId].type].bullettype;
+        if (bullet != ItemType.Fists && GameController.Instance.ConsumeItem(bullet))
         {
             Transform cam = Camera.main.transform;
             GameObject go = Instantiate(ItemsSetup.Instance.itemsDictionary[bullet].prefab, cam.position, cam.rotation);
-            Arrow arrow = go.GetComponentInChildren<Arrow>();
-            if (arrow != null)
-                arrow.Shoot();
+            go.GetComponentInChildren<Arrow>().Shoot();
         }
     }
 }

@@ -192,7 +192,7 @@ namespace UnityEngine
             if (typeof(Transform).IsAssignableFrom(type))
                 return typeof(RectTransform).IsAssignableFrom(type) ? MakeRect(go) : go.transformRef;
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in new[] { rc.m_Type0, rc.m_Type1 })
+                foreach (var t in new[] { rc.m_Type0 })
                     if (t != null && !t.IsAbstract && go.GetComponent(t) == null) AddComponent(go, t);
             var c = (Component)Activator.CreateInstance(type, true);
             Serializer.FillEmpty(c);

@@ -71,7 +71,7 @@ namespace UnityEngine
         public override string ToString() => "(" + F.One(x) + ", " + F.One(y) + ")";
     }
 
-    public struct Quaternion : IEquatable<Quaternion>
+    public struct Quaternion
     {
         public float x, y, z, w;
 
@@ -191,12 +191,6 @@ namespace UnityEngine
             return v + t * q.w + Vector3.Cross(u, t);
         }
 
-        public static bool operator ==(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w > 0.999999f;
-        public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
-
-        public bool Equals(Quaternion o) => x.Equals(o.x) && y.Equals(o.y) && z.Equals(o.z) && w.Equals(o.w);
-        public override bool Equals(object o) => o is Quaternion q && Equals(q);
-        public override int GetHashCode() => HashCode.Combine(x, y, z, w);
         public override string ToString() => "(" + F.One(x) + ", " + F.One(y) + ", " + F.One(z) + ", " + F.One(w) + ")";
     }
 
