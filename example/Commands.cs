@@ -213,9 +213,14 @@ public static class Commands
             go.transform.position = to;
             return true;
         }
+        CharacterController cc = go.GetComponent<CharacterController>();   // the player: solids stop it
         for (int i = 1; i <= frames && go != null; i++)
         {
-            go.transform.position = Vector3.Lerp(from, to, (float)i / frames);
+            Vector3 next = Vector3.Lerp(from, to, (float)i / frames);
+            if (cc == null)
+                go.transform.position = next;
+            else if (cc.Move(next - go.transform.position) != CollisionFlags.None)
+                break;
             Host.RunFrame();
             if (!string.IsNullOrEmpty(Host.PendingLevel))
                 break;

@@ -106,6 +106,9 @@ public static class Scene
         Pickup("Meat", ItemType.Meat, 5, -40);
         Pickup("Fish", ItemType.Fish, 5, -60);
         LootItem money = Pickup("MoneyTreasure", ItemType.Fists, 5, -80);
+        Pickup("Rope", ItemType.Rope, 5, -100);
+        Pickup("Jacket", ItemType.YBody, 5, -120);
+        Pickup("Gloves", ItemType.YHands, 5, -140);
         money.IsMoneyTresure = true;
         money.money = 100;
         LootItem crate = Pickup("Crate", ItemType.Fists, 25, 0);
@@ -190,6 +193,7 @@ public static class Scene
         gc.savebar = Bar("SaveBar", game);
         gc.savebar.gameObject.SetActive(false);   // shown by a save
         gc.save = Label("SaveText", game, "Saved");
+        gc.save.enabled = false;   // shown by a save
         gc.textSleeping = Label("Sleeping", game, "Sleeping...").gameObject;
         gc.textSleeping.SetActive(false);
         gc.faderBlack1 = Img("Fader1", game);
@@ -267,7 +271,8 @@ public static class Scene
         for (int i = 0; i < 5; i++)
             mission.spawnPoints[i] = Make("MissionPoint" + (i + 1), null, pointX[i], 1, 40);
         mission.pointCount = new[] { 2, 3 };
-        mission.spawnobjects = new[] { MapPiece(1, pointX[0], map, gc), MapPiece(2, pointX[2], map, gc) };
+        AudioSource coin = Make("Coin").AddComponent<AudioSource>();   // the pieces' sound, kept when a piece goes
+        mission.spawnobjects = new[] { MapPiece(1, pointX[0], map, gc, coin), MapPiece(2, pointX[2], map, gc, coin) };
         mission.encountersNeed = 2;
         mission.BossLocation = Make("BossLocation", null, -60, 0, 160);
         mission.Boss = new[] { boss };
@@ -429,13 +434,13 @@ public static class Scene
         return loot;
     }
 
-    static GameObject MapPiece(int part, float x, GameObject map, GameController gc)
+    static GameObject MapPiece(int part, float x, GameObject map, GameController gc, AudioSource coin)
     {
         var go = Make("MapPiece" + part, null, x, 1, 40);   // on a point of its group; MissionCheck places it
         Box(go, Vector3.one, true);
         var piece = go.AddComponent<PartOfMap>();
         piece.iPart = part;
-        piece.coin = go.AddComponent<AudioSource>();
+        piece.coin = coin;
         piece.mapa = map;
         piece.partmapa = gc.PMapa[part - 1];
         return go;

@@ -94,7 +94,7 @@ public class Creator : MonoBehaviour {
 
     void OnTriggerEnter(Collider other)
     {
-        if (objtype == ItemType.Boat && other.gameObject.layer == LayerMask.NameToLayer("Water"))
+        if (other.gameObject.layer == LayerMask.NameToLayer("Water"))
         {
             canbuild = true;
         }
@@ -102,7 +102,7 @@ public class Creator : MonoBehaviour {
 
     void OnTriggerExit(Collider other)
     {
-        if (objtype == ItemType.Boat && other.gameObject.layer == LayerMask.NameToLayer("Water"))
+        if (other.gameObject.layer == LayerMask.NameToLayer("Water"))
         {
             canbuild = false;
         }

@@ -821,7 +821,7 @@ public class GameController : MonoBehaviour
     }
     public void SwitchIntro(bool on)
     {
-        SetPause(on);
+        SetPause(!on);
         ScreenGameGUI.SetActive(!on);
         intro.SetActive(on);
 

@@ -18,7 +18,7 @@ public class InventoryBackpackBox : InventoryBackpack
 	}
 
 	/// <summary>
-	/// Shows the backpack as it is when the crate opens.
+	/// Shows the backpack as it is when the crate opens, but Fists: a crate holds no type 0.
 	/// </summary>
 	public void GatherAllitem()
 	{
@@ -61,7 +61,7 @@ public class InventoryBackpackBox : InventoryBackpack
 	void Show(ItemType type)
 	{
 		InventoryItem held;
-		if (InventoryBackpack.Instance.itemsDictionary.TryGetValue(type, out held))
+		if (type != ItemType.Fists && InventoryBackpack.Instance.itemsDictionary.TryGetValue(type, out held))
 		{
 			base.UpdateItemCount(type, held.count);
 			itemsDictionary[type].usingType = ItemUsingType.Poot;

@@ -32,6 +32,8 @@ public class BuildingTests : GameTest
         Run("click Creator CreateObj", "frames 1");
         var wall = Find("BWall").transform;
         Assert.True(wall.position == target);
+        Run("move FPSController 0 1 6");
+        Assert.True(Find("FPSController").transform.position.z < 3);
         Assert.Equal(90, wall.eulerAngles.y, 1);
         Assert.Equal(0, Count(ItemType.BWall));
         Assert.True(Preview.localScale == Vector3.zero);
@@ -63,9 +65,9 @@ public class BuildingTests : GameTest
     public void BoatOnWaterCarriesThePlayer()
     {
         Play();
-        Take("Boat", "Boat");
-        Assert.True(Game.btnCreator.transform.localScale == Vector3.zero);
         Run("move FPSController 101 1 0");
+        Take("BWall", "Wall");
+        Take("Boat", "Boat");
         Assert.True(Game.btnCreator.transform.localScale == Vector3.one);
         Run("click Creator CreateObj", "frames 1");
         var boat = Find("Boat").GetComponent<Boat>();
@@ -89,6 +91,9 @@ public class BuildingTests : GameTest
         Assert.False(boat.inBoat);
         Run(away, "seconds 5", "move FPSController 101 1 " + (int)boat.transform.position.z);
         Assert.True(boat.inBoat);
+        Run("click BtnBoat SkipBoat", "move FPSController 0 1 0");
+        Take("Boat", "Boat");
+        Assert.True(Game.btnCreator.transform.localScale == Vector3.zero);
     }
 
     [Fact]

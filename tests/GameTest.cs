@@ -17,6 +17,7 @@ public abstract class GameTest
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId + ".prefs"));
         PlayerPrefs.DeleteAll();
         Host.ClearScene();
+        Time.timeScale = 1f;   // a new process
         Host.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         UnityEngine.Random.InitState(7);
         Console.SetOut(output);
@@ -33,8 +34,11 @@ public abstract class GameTest
         foreach (var line in lines) Commands.Run(line);
     }
 
-    /// <summary>Closes the intro, so the game runs.</summary>
-    protected static void Play() { Run("click GameController SwitchIntro false"); }
+    /// <summary>Closes the intro as its button does, then the tutorial of a new save, so the game runs.</summary>
+    protected static void Play()
+    {
+        Run("click GameController SwitchIntro false", "click GameController OpenTutor", "hide Tutor", "click GameController OpenTutor");
+    }
 
     protected static GameObject Find(string path) { return Commands.Find(path); }
 
@@ -56,6 +60,7 @@ public abstract class GameTest
     protected static void Restart()
     {
         Host.ClearScene();
+        Time.timeScale = 1f;
         Scene.Build();
     }
 }

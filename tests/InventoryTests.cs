@@ -53,7 +53,8 @@ public class InventoryTests : GameTest
     [Fact]
     public void WearFillsTheSlotOnceAndTakingOffGivesItBackOnce()
     {
-        Loot("YBody", "YBody");
+        Play();
+        Run("move FPSController 5 1 -120", "click GameController LootTheItem", "click GameController LootTheItem YBody");
         Open();
         var jacket = (ClothesStats)ItemsSetup.Instance.itemsDictionary[ItemType.YBody];
         var max = Player.healthMax;
@@ -106,10 +107,14 @@ public class InventoryTests : GameTest
         Assert.Contains("Bow", list);
         Assert.DoesNotContain("Campfire", list);
 
-        Run("click FPSController CloseInventory", "move FPSController 25 1 -80", "frames 1");
+        Run("click FPSController CloseInventory", "move FPSController 5 1 -100", "click GameController LootTheItem", "frames 1");
+        Loot("Wood", "Wood");
+        Run("move FPSController 25 1 -80", "frames 1");
         Assert.True(Game.inventorypanel.activeSelf);
         Assert.Equal(GameController.GameState.Pause, Player.gameState);
         Assert.Contains("Bow", Screen("Inventory/Recipes"));
+        Run("click Inventory/Recipes/RecipesGrid/Bow ItemClick", "click Inventory/RecipeDetails Craft", "frames 1");
+        Assert.Equal(1, Count(ItemType.Bow));
 
         Run("click FPSController CloseInventory", "move FPSController 0 1 0");
         Assert.Equal(RecipeList.Main, Player.recList);

@@ -64,7 +64,9 @@ public class LootTests : GameTest
         OpenCrate(Item(ItemType.Meat, 2), Item(ItemType.Stone, 1));
         Assert.Equal(0, Time.timeScale);
         Assert.Contains("Meat x2", Screen("BoxPanel/Crate"));
-        Assert.Contains("Wood x1", Screen("BoxPanel/BackpackBox"));
+        var offered = Screen("BoxPanel/BackpackBox");
+        Assert.Contains("Wood x1", offered);
+        Assert.DoesNotContain("Fists", offered);
         Run("click BoxPanel/Crate/Meat ItemClick", "click BoxPanel/BackpackBox/Wood ItemClick", "frames 1");
         Assert.Equal(2, Count(ItemType.Meat));
         Assert.Equal(0, Count(ItemType.Wood));

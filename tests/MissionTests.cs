@@ -41,7 +41,7 @@ public class MissionTests : GameTest
     public void CollectedPieceIsCountedSavedAndStaysHidden()
     {
         Play();
-        var coin = Find("MapPiece1").GetComponent<AudioSource>();
+        var coin = Find("Coin").GetComponent<AudioSource>();
         Walk("MapPiece1");
         Assert.Equal(1, coin.playCount);
         Assert.True(Find("Map").activeSelf);
@@ -72,10 +72,16 @@ public class MissionTests : GameTest
     }
 
     [Fact]
-    public void TreasureWinsAndReplayKeepsProgress()
+    public void TreasureBehindTheLockWinsAndReplayKeepsProgress()
     {
         Play();
         Run("click GameController PlayerXPAdd 100");
+        Walk("Treasure");
+        Assert.False(M.WinScreen.activeSelf);
+        Assert.True(Find("FPSController").transform.position.z < 158.6f);
+        Walk("MapPiece1");
+        Walk("MapPiece2");
+        Run("move FPSController -60 1 70", "frames 50");
         Walk("Treasure");
         Assert.True(M.WinScreen.activeSelf);
         Assert.Equal(GameController.GameState.Pause, Player.gameState);

@@ -6,15 +6,15 @@ public class StartTests : GameTest
     static GameController.GameState State { get { return Player.gameState; } }
 
     [Fact]
-    public void NewGamePausesOnIntroAndShowsTutorOnce()
+    public void NewGameRunsBehindIntroAndShowsTutorOnce()
     {
         Assert.True(Game.intro.activeSelf);
-        Assert.Equal(GameController.GameState.Pause, State);
-        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(GameController.GameState.GameProcess, State);
+        Assert.Equal(1f, Time.timeScale);
         Assert.Equal(1, Count(ItemType.Fists));
         Assert.Equal(ItemType.Fists, Find("Equipped").transform.GetChild(0).GetComponent<InventoryItem>().type);
-        Play();
-        Assert.Equal(GameController.GameState.GameProcess, State);
+        Run("click GameController SwitchIntro false");
+        Assert.Equal(GameController.GameState.Pause, State);
         Run("click GameController OpenTutor");
         Assert.True(Game.tutor.activeSelf);
         Assert.Equal(GameController.GameState.Pause, State);
@@ -28,12 +28,13 @@ public class StartTests : GameTest
     {
         Play();
         Run("click GameController LootTheItem Wood", "click GameController LootTheItem Wood",
-            "click GameController LootTheItem YBody", "click GameController LootTheItem YHands",
+            "click GameController LootTheItem YBody", "move FPSController 5 1 -140", "click GameController LootTheItem",
             "click GameController Wear YBody", "click GameController Wear YHands",
             "cheat money 250", "cheat xp", "set GameController GameController Day 3",
             "move FPSController 10 1 -5", "set FPSController Transform eulerAngles 0,90,0",
             "click GameController SaveAllItems", "click Hands Onclick", "click GameController SaveAllItems");
         Restart();
+        Assert.DoesNotContain("Saved", Screen("Game"));
         Assert.Equal(2, Count(ItemType.Wood));
         Assert.Equal(1, Count(ItemType.YHands));
         Assert.Equal(0, Count(ItemType.YBody));
@@ -107,6 +108,8 @@ public class StartTests : GameTest
     {
         Play();
         Run("cheat money 5", "cheat xp", "key P");
+        Assert.Equal(1000005, Game.scores);
+        Run("click GameController SetPause true", "key P");
         Assert.Equal(1000005, Game.scores);
         Assert.Equal(10, Game.playerXP);
         Run("click GameController SaveAllItems", "cheat clear", "frames 40");

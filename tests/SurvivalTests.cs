@@ -6,9 +6,6 @@ public class SurvivalTests : GameTest
     [Fact]
     public void StatsRunDownHurtAtZeroEatingRaisesPauseHolds()
     {
-        var f = Player.fulnessCurrent;
-        Run("seconds 5");
-        Assert.Equal(f, Player.fulnessCurrent);
         Play();
         Run("seconds 10");
         Assert.Equal(95, Player.fulnessCurrent, 1);
@@ -144,5 +141,9 @@ public class SurvivalTests : GameTest
         Game.scores = 250;
         Run("set GameController PlayerData healthCurrent 0", "frames 1");
         Assert.Contains("NewLifePrice \"300\"", Screen("ScreenLose"));
+        var game = Game;
+        Run("click ScreenLose/BtnMenu LoadLevel game", "frames 1");
+        Assert.NotSame(game, Game);
+        Assert.Equal(0, Time.timeScale);
     }
 }

@@ -87,7 +87,6 @@ namespace UnityEngine
             pendingDestroy.Clear();
             Physics.ClearContacts();
             Input.pressed.Clear();
-            Time.timeScale = 1f;
         }
 
         internal static void Register(GameObject go) { objects.Add(go); }
@@ -104,8 +103,11 @@ namespace UnityEngine
             Time.BeginFrame(step);
             Physics.UpdateControllers(step);
             Pass(Msg.Start);
-            Pass(Msg.FixedUpdate);
-            Physics.Step(Time.fixedDeltaTime);
+            if (Time.timeScale > 0f)   // paused: no fixed step, no physics
+            {
+                Pass(Msg.FixedUpdate);
+                Physics.Step(Time.fixedDeltaTime);
+            }
             Pass(Msg.Update);
             RunInvokes();
             RunCoroutines(false);

@@ -67,12 +67,28 @@ namespace UnityEngine
         // The object's world movement over the last frame divided by the frame's step.
         public Vector3 velocity { get; internal set; }
 
+        const float StepOffset = 0.3f;   // Unity's default: a ledge this low is stepped onto
+
+        // Moves by motion unless that enters a solid (non-trigger) collider not touched before; then stays.
+        public CollisionFlags Move(Vector3 motion)
+        {
+            Bounds from = ComputeBounds(), to = new Bounds(from.center + motion, from.size);
+            foreach (var e in Physics.Gather())
+                if (!e.c.isTrigger && !ReferenceEquals(e.c.owner, owner) && e.b.max.y > to.min.y + StepOffset
+                    && to.Overlaps(e.b) && !from.Overlaps(e.b))
+                    return CollisionFlags.Sides;
+            transform.position += motion;
+            return CollisionFlags.None;
+        }
+
         internal override Bounds ComputeBounds()
         {
             var t = transform;
             return new Bounds(t.position, Abs(Vector3.Scale(new Vector3(2f * radius, height, 2f * radius), t.lossyScale)));
         }
     }
+
+    public enum CollisionFlags { None = 0, Sides = 1 }
 
     public enum RigidbodyConstraints
     {
@@ -154,7 +170,7 @@ namespace UnityEngine
             public override int GetHashCode() => HashCode.Combine(a.GetInstanceID(), b.GetInstanceID());
         }
 
-        struct Entry
+        internal struct Entry
         {
             internal Collider c;
             internal Bounds b;
@@ -188,7 +204,7 @@ namespace UnityEngine
             return hits;
         }
 
-        static List<Entry> Gather()
+        internal static List<Entry> Gather()
         {
             var list = new List<Entry>();
             foreach (var go in Host.objects)
