@@ -16,8 +16,6 @@ namespace FyberPlugin
     {
         public static Fyber With(string appId) { return new Fyber(); }
 
-        public Fyber WithSecurityToken(string token) { return this; }
-
         public Settings Start() { return new Settings(); }
     }
 

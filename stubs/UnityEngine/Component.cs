@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine's Component, Behaviour, MonoBehaviour and coroutines: not the engine itself.
-using System.Collections;
+// Stand-in for the Unity engine's Component, Behaviour and MonoBehaviour: not the engine itself.
 
 namespace UnityEngine
 {
@@ -19,13 +18,11 @@ namespace UnityEngine
             set { if (!ReferenceEquals(owner, null)) owner.name = value; }
         }
 
-        public string tag { get => owner?.tag; set => owner.tag = value; }
+        public string tag => owner?.tag;
 
         public bool CompareTag(string tag) => !ReferenceEquals(owner, null) && owner.CompareTag(tag);
 
         public T GetComponent<T>() => ReferenceEquals(owner, null) ? default : owner.GetComponent<T>();
-        public Component GetComponent(System.Type type) => owner?.GetComponent(type);
-        public T[] GetComponents<T>() => ReferenceEquals(owner, null) ? new T[0] : owner.GetComponents<T>();
         public T GetComponentInChildren<T>() => ReferenceEquals(owner, null) ? default : owner.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>() => ReferenceEquals(owner, null) ? new T[0] : owner.GetComponentsInChildren<T>();
         public T GetComponentInParent<T>() => ReferenceEquals(owner, null) ? default : owner.GetComponentInParent<T>();
@@ -51,35 +48,15 @@ namespace UnityEngine
     {
         internal Host.ScriptInfo info;
 
-        public void Invoke(string methodName, float time) => Host.AddInvoke(this, methodName, time, -1f);
-
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             Host.AddInvoke(this, methodName, time, repeatRate);
-
-        public void CancelInvoke() => Host.CancelInvokes(this);
-
-        public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
-
-        public void StopAllCoroutines() => Host.StopCoroutines(this);
     }
 
-    public sealed class Coroutine : YieldInstruction
+    // Named by coroutines that nothing starts.
+    public sealed class WaitForSeconds
     {
-        internal MonoBehaviour owner;
-        internal IEnumerator routine;
-        internal int kind;      // 0: next frame, 1: WaitForSeconds, 2: end of frame
-        internal int frame;     // frame count when it yielded
-        internal float until;   // game time it waits for (WaitForSeconds)
-        internal bool done;
+        public WaitForSeconds(float seconds) { }
     }
 
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float seconds;
-        public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForEndOfFrame { }
 }

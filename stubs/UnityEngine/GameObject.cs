@@ -12,19 +12,10 @@ namespace UnityEngine
         bool activeSelfFlag = true;
         string tagValue = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
-        public GameObject(string name) : this(name, false) { }
-
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
-
-        internal GameObject(string name, bool rect)
+        public GameObject(string name)
         {
             this.name = name;
-            transformRef = rect ? new RectTransform() : new Transform();
+            transformRef = new Transform();
             transformRef.owner = this;
             components.Add(transformRef);
             Host.Register(this);

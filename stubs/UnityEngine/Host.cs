@@ -12,9 +12,8 @@ namespace UnityEngine
         static bool building;
         static int suspended;
         static bool dirty;
-        static readonly List<(Object obj, float at)> pendingDestroy = new List<(Object, float)>();
+        static readonly List<Object> pendingDestroy = new List<Object>();
         static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
-        static readonly List<Coroutine> coroutines = new List<Coroutine>();
 
         /// <summary>Set by Application.LoadLevel; the host handles it after the frame.</summary>
         public static string PendingLevel;
@@ -83,7 +82,6 @@ namespace UnityEngine
             }
             objects.RemoveAll(g => g.destroyed);
             invokes.Clear();
-            coroutines.Clear();
             pendingDestroy.Clear();
             Physics.ClearContacts();
             Input.pressed.Clear();
@@ -110,9 +108,7 @@ namespace UnityEngine
             }
             Pass(Msg.Update);
             RunInvokes();
-            RunCoroutines(false);
             Pass(Msg.LateUpdate);
-            RunCoroutines(true);
             ProcessDestroys();
             Input.pressed.Clear();
             if (dirty) { objects.RemoveAll(g => g.destroyed); dirty = false; }
@@ -182,7 +178,6 @@ namespace UnityEngine
             else if (!want && c.enabledCalled)
             {
                 c.enabledCalled = false;
-                if (!live && c is MonoBehaviour mb) StopCoroutines(mb);
                 Send(c, Msg.OnDisable);
             }
         }
@@ -191,8 +186,8 @@ namespace UnityEngine
         {
             if (type == null || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.ContainsGenericParameters)
                 throw new ArgumentException("AddComponent: '" + type + "' is not a component type that can be added.");
-            if (typeof(Transform).IsAssignableFrom(type))
-                return typeof(RectTransform).IsAssignableFrom(type) ? MakeRect(go) : go.transformRef;
+            if (typeof(RectTransform).IsAssignableFrom(type))
+                return MakeRect(go);
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var t in new[] { rc.m_Type0 })
                     if (t != null && !t.IsAbstract && go.GetComponent(t) == null) AddComponent(go, t);
@@ -224,21 +219,19 @@ namespace UnityEngine
 
         // ---- destroy ----
 
-        internal static void ScheduleDestroy(Object obj, float t)
+        internal static void ScheduleDestroy(Object obj)
         {
             if (obj is null || obj.destroyed) return;
-            pendingDestroy.Add((obj, Time.time + Math.Max(0f, t)));
+            pendingDestroy.Add(obj);
         }
 
         static void ProcessDestroys()
         {
             for (int pass = 0; pass < 8 && pendingDestroy.Count > 0; pass++)
             {
-                float now = Time.time;
-                var due = pendingDestroy.FindAll(p => p.at <= now);
-                if (due.Count == 0) break;
-                pendingDestroy.RemoveAll(p => p.at <= now);
-                foreach (var p in due) DestroyNow(p.obj);
+                var due = pendingDestroy.ToArray();
+                pendingDestroy.Clear();
+                foreach (var obj in due) DestroyNow(obj);
             }
         }
 
@@ -246,8 +239,6 @@ namespace UnityEngine
         {
             if (obj is null || obj.destroyed) return;
             if (obj is GameObject go) DestroyTree(go);
-            else if (obj is Transform tr)
-                Debug.LogError("Can't destroy Transform component of '" + tr.name + "'. Destroy the GameObject instead.");
             else if (obj is Component c)
             {
                 if (c.enabledCalled) { c.enabledCalled = false; Send(c, Msg.OnDisable); }
@@ -255,7 +246,6 @@ namespace UnityEngine
                 c.owner?.components.Remove(c);
                 c.destroyed = true;
             }
-            else obj.destroyed = true;
         }
 
         static void DestroyTree(GameObject root)
@@ -306,15 +296,8 @@ namespace UnityEngine
         internal static Object Clone(Object original, bool hasPose, Vector3 pos, Quaternion rot)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-            var src = original as GameObject ?? (original as Component)?.owner;
+            var src = original as GameObject ?? ((Component)original).owner;
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
-            if (src is null)
-            {
-                var copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                Serializer.CopyFields(original, copy, map, 0);
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
             var pairs = new List<(Component, Component)>();
             GameObject root;
             suspended++;
@@ -335,10 +318,9 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map, List<(Component, Component)> pairs)
         {
-            var go = new GameObject(src.name, src.transformRef is RectTransform);
+            var go = new GameObject(src.name);
             go.tag = src.tag;
             go.layer = src.layer;
-            go.hideFlags = src.hideFlags;
             go.SetActiveQuiet(src.activeSelf);
             go.transformRef.CopyPoseFrom(src.transformRef);
             map[src] = go;
@@ -437,8 +419,7 @@ namespace UnityEngine
         {
             try
             {
-                var r = m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
-                if (r is IEnumerator e) StartCoroutine(target, e);
+                m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
             }
             catch (Exception ex) { LogException(ex); }
         }
@@ -465,12 +446,6 @@ namespace UnityEngine
             invokes.Add(new InvokeEntry { target = mb, method = method, time = Time.time + time, rate = rate });
         }
 
-        internal static void CancelInvokes(MonoBehaviour mb)
-        {
-            foreach (var e in invokes) if (ReferenceEquals(e.target, mb)) e.cancelled = true;
-            invokes.RemoveAll(e => e.cancelled);
-        }
-
         static void RunInvokes()
         {
             foreach (var e in invokes.ToArray())
@@ -478,8 +453,7 @@ namespace UnityEngine
                 if (e.cancelled) continue;
                 if (e.target == null) { e.cancelled = true; continue; }
                 if (!e.target.owner.Live || Time.time < e.time) continue;
-                if (e.rate > 0f) e.time += e.rate;
-                else e.cancelled = true;
+                e.time += e.rate;
                 var m = InfoOf(e.target).Invokable(e.method);
                 if (m == null)
                 {
@@ -490,53 +464,6 @@ namespace UnityEngine
                 Call(e.target, m, null);
             }
             invokes.RemoveAll(e => e.cancelled);
-        }
-
-        // ---- coroutines ----
-
-        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
-        {
-            if (routine == null) return null;
-            if (mb.owner is null || !mb.owner.Live)
-            {
-                Debug.LogError("Coroutine couldn't be started because the game object '" + mb.name + "' is inactive!");
-                return null;
-            }
-            var co = new Coroutine { owner = mb, routine = routine };
-            Step(co);
-            if (!co.done) coroutines.Add(co);
-            return co;
-        }
-
-        internal static void StopCoroutines(MonoBehaviour mb)
-        {
-            foreach (var co in coroutines) if (ReferenceEquals(co.owner, mb)) co.done = true;
-        }
-
-        static void Step(Coroutine co)
-        {
-            bool more;
-            try { more = co.routine.MoveNext(); }
-            catch (Exception ex) { LogException(ex); more = false; }
-            if (!more) { co.done = true; return; }
-            var y = co.routine.Current;
-            co.frame = Time.frameCount;
-            if (y is WaitForSeconds w) { co.kind = 1; co.until = Time.time + w.seconds; }
-            else if (y is WaitForEndOfFrame) co.kind = 2;
-            else co.kind = 0;
-        }
-
-        static void RunCoroutines(bool endOfFrame)
-        {
-            foreach (var co in coroutines.ToArray())
-            {
-                if (co.done) continue;
-                if (co.owner == null || !co.owner.owner.Live) { co.done = true; continue; }
-                if (endOfFrame) { if (co.kind == 2) Step(co); }
-                else if (co.kind == 0 && Time.frameCount > co.frame) Step(co);
-                else if (co.kind == 1 && Time.frameCount > co.frame && Time.time >= co.until) Step(co);
-            }
-            coroutines.RemoveAll(c => c.done);
         }
     }
 
@@ -608,24 +535,12 @@ namespace UnityEngine
                 result = r;
                 return true;
             }
-            if (IsList(type))
-            {
-                var et = type.GetGenericArguments()[0];
-                if (!IsElement(et)) return false;
-                var l = (IList)Activator.CreateInstance(type);
-                if (value is IList src)
-                    foreach (var item in src)
-                        if (TryCopy(item, et, map, depth, out var v)) l.Add(v);
-                result = l;
-                return true;
-            }
             if (IsPlain(type))
             {
                 // Plain [Serializable] classes are deep-copied (a null one comes back as a new default instance).
                 if (depth >= 10) return true;
                 var rt = value?.GetType() ?? type;
-                try { result = Activator.CreateInstance(rt, true); }
-                catch (MissingMethodException) { result = value; return true; }
+                result = Activator.CreateInstance(rt, true);
                 if (value != null) CopyFields(value, result, map, depth + 1);
                 return true;
             }

@@ -128,11 +128,9 @@ namespace UnityEngine
         public static void DeleteKey(string key) { if (Data.Remove(key)) Write(); }
 
         public static void DeleteAll() { Data.Clear(); Write(); }
-
-        public static void Save() { Write(); }
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork = 2 }
 
     public static class Application
     {
@@ -147,12 +145,7 @@ namespace UnityEngine
         public static void LoadLevel(int index) => LoadLevel(index.ToString(CultureInfo.InvariantCulture));
     }
 
-    public enum KeyCode
-    {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
-    }
+    public enum KeyCode { P = 112 }
 
     public static class Input
     {
@@ -160,7 +153,6 @@ namespace UnityEngine
         internal static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
 
         public static bool GetKeyDown(KeyCode key) => pressed.Contains(key);
-        public static bool GetKey(KeyCode key) => pressed.Contains(key);
     }
 
     public static class Resources
@@ -170,20 +162,7 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        public int value;
-
-        public static int NameToLayer(string layerName)
-        {
-            switch (layerName)
-            {
-                case "Default": return 0;
-                case "TransparentFX": return 1;
-                case "Ignore Raycast": return 2;
-                case "Water": return 4;
-                case "UI": return 5;
-                default: return -1;
-            }
-        }
+        public static int NameToLayer(string layerName) => layerName == "Water" ? 4 : -1;
     }
 
     public static class Debug
@@ -196,7 +175,7 @@ namespace UnityEngine
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f) { }
     }
 
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Nothing = 4 }
 
     public class Camera : Behaviour
     {
@@ -220,7 +199,6 @@ namespace UnityEngine
 
     public static class RenderSettings
     {
-        public static bool fog;
         public static Color fogColor = Color.gray;
         public static float fogDensity = 0.01f;
     }
@@ -231,24 +209,18 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        [NonSerialized] public bool isPlaying;
         [NonSerialized] public int playCount;
 
-        public void Play() { isPlaying = true; playCount++; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { playCount++; }
     }
 
     public class Animator : Behaviour
     {
-        // Parameters as set: int, float, bool, or true for a trigger.
+        // Parameters as set.
         [NonSerialized] public readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 
         public void SetInteger(string name, int value) { parameters[name] = value; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
-        public void SetBool(string name, bool value) { parameters[name] = value; }
-        public void SetTrigger(string name) { parameters[name] = true; }
-        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0f;
     }
 
     public class Animation : Behaviour
@@ -274,7 +246,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public Material material;
     }
 
@@ -286,9 +257,7 @@ namespace UnityEngine
 
     public class CanvasGroup : Behaviour
     {
-        public float alpha = 1f;
         public bool blocksRaycasts = true;
-        public bool interactable = true;
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
@@ -315,24 +284,9 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Field)]
-    public class TooltipAttribute : Attribute
-    {
-        public readonly string tooltip;
-        public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
     public class RangeAttribute : Attribute
     {
         public readonly float min, max;
         public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
-    }
-
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class SpaceAttribute : Attribute
-    {
-        public readonly float height;
-        public SpaceAttribute() { height = 8f; }
-        public SpaceAttribute(float height) { this.height = height; }
     }
 }

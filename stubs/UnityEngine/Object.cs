@@ -11,8 +11,6 @@ namespace UnityEngine
         string objectName = "";
         internal bool destroyed;
 
-        public HideFlags hideFlags;
-
         public virtual string name { get => objectName; set => objectName = value ?? ""; }
 
         public int GetInstanceID() => instanceId;
@@ -31,8 +29,6 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) => !(a == b);
 
-        public static implicit operator bool(Object o) => !IsNull(o);
-
         public override bool Equals(object other)
         {
             if (other != null && !(other is Object)) return false;
@@ -40,10 +36,6 @@ namespace UnityEngine
         }
 
         public override int GetHashCode() => instanceId;
-
-        public override string ToString() => Alive ? name + " (" + GetType().FullName + ")" : "null";
-
-        public static Object Instantiate(Object original) => Host.Clone(original, false, default, default);
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
             Host.Clone(original, true, position, rotation);
@@ -53,10 +45,8 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             (T)Host.Clone(original, true, position, rotation);
 
-        // Takes effect at the end of the frame (or t seconds of game time later).
-        public static void Destroy(Object obj) => Host.ScheduleDestroy(obj, 0f);
-
-        public static void Destroy(Object obj, float t) => Host.ScheduleDestroy(obj, t);
+        // Takes effect at the end of the frame.
+        public static void Destroy(Object obj) => Host.ScheduleDestroy(obj);
 
         public static void DestroyImmediate(Object obj) => Host.DestroyNow(obj);
 
@@ -76,10 +66,4 @@ namespace UnityEngine
         }
     }
 
-    [Flags]
-    public enum HideFlags
-    {
-        None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8,
-        DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61
-    }
 }

@@ -23,8 +23,6 @@ namespace UnityEngine
             }
         }
 
-        public Bounds bounds => ComputeBounds();
-
         internal abstract Bounds ComputeBounds();
 
         internal static Vector3 Abs(Vector3 v) => new Vector3(MathF.Abs(v.x), MathF.Abs(v.y), MathF.Abs(v.z));
@@ -43,20 +41,6 @@ namespace UnityEngine
         }
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-
-        internal override Bounds ComputeBounds()
-        {
-            var t = transform;
-            var s = Abs(t.lossyScale);
-            float d = 2f * radius * MathF.Max(s.x, MathF.Max(s.y, s.z));
-            return new Bounds(t.position + Vector3.Scale(center, t.lossyScale), new Vector3(d, d, d));
-        }
-    }
-
     public class CharacterController : Collider
     {
         public float radius = 0.5f;
@@ -72,7 +56,8 @@ namespace UnityEngine
         // Moves by motion unless that enters a solid (non-trigger) collider not touched before; then stays.
         public CollisionFlags Move(Vector3 motion)
         {
-            Bounds from = ComputeBounds(), to = new Bounds(from.center + motion, from.size);
+            Bounds from = ComputeBounds(), to = from;
+            to.center += motion;
             foreach (var e in Physics.Gather())
                 if (!e.c.isTrigger && !ReferenceEquals(e.c.owner, owner) && e.b.max.y > to.min.y + StepOffset
                     && to.Overlaps(e.b) && !from.Overlaps(e.b))
@@ -90,17 +75,12 @@ namespace UnityEngine
 
     public enum CollisionFlags { None = 0, Sides = 1 }
 
-    public enum RigidbodyConstraints
-    {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16,
-        FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
-    }
+    public enum RigidbodyConstraints { None = 0 }
 
-    public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
+    public enum RigidbodyInterpolation { None, Interpolate }
 
     public class Rigidbody : Component
     {
-        public float mass = 1f;
         public float drag;
         public float angularDrag = 0.05f;
         public bool isKinematic;
@@ -120,7 +100,6 @@ namespace UnityEngine
     [RequireComponent(typeof(Rigidbody))]
     public class ConstantForce : Behaviour
     {
-        public Vector3 force;
         public Vector3 relativeForce;
     }
 
@@ -128,8 +107,6 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform { get; internal set; }
-        public Collider collider { get; internal set; }
-        public Rigidbody rigidbody { get; internal set; }
     }
 
     public struct RaycastHit
@@ -140,17 +117,7 @@ namespace UnityEngine
 
         public Collider collider => hitCollider;
         public Rigidbody rigidbody => hitCollider is null ? null : hitCollider.attachedRigidbody;
-        public Transform transform
-        {
-            get
-            {
-                if (hitCollider is null) return null;
-                var rb = rigidbody;
-                return rb is not null ? rb.transform : hitCollider.transform;
-            }
-        }
         public Vector3 point => hitPoint;
-        public float distance => hitDistance;
     }
 
     public static class Physics
@@ -253,11 +220,10 @@ namespace UnityEngine
             var tr = rb.transform;
             foreach (var comp in rb.owner.components)
                 if (comp is ConstantForce cf && cf.enabled && !cf.destroyed)
-                    f += cf.force + tr.rotation * cf.relativeForce;
-            float m = rb.mass > 0f ? rb.mass : 1f;
-            rb.velocity = (rb.velocity + f / m * dt) * MathF.Max(0f, 1f - rb.drag * dt);
+                    f += tr.rotation * cf.relativeForce;
+            rb.velocity = (rb.velocity + f * dt) * MathF.Max(0f, 1f - rb.drag * dt);
             if (rb.velocity.sqrMagnitude > 0f && dt > 0f) tr.position += rb.velocity * dt;
-            rb.angularVelocity = (rb.angularVelocity + tq / m * dt) * MathF.Max(0f, 1f - rb.angularDrag * dt);
+            rb.angularVelocity = (rb.angularVelocity + tq * dt) * MathF.Max(0f, 1f - rb.angularDrag * dt);
             var w = rb.angularVelocity;
             float wm = w.magnitude;
             if (wm > 1e-6f && dt > 0f) tr.rotation = Quaternion.AngleAxis(wm * dt * Mathf.Rad2Deg, w / wm) * tr.rotation;
@@ -327,7 +293,7 @@ namespace UnityEngine
         {
             var rb = other.attachedRigidbody;
             var go = rb is not null ? rb.owner : other.owner;
-            return new Collision { collider = other, rigidbody = rb, gameObject = go, transform = go.transformRef };
+            return new Collision { gameObject = go, transform = go.transformRef };
         }
 
         // To the scripts on the collider's object, and on its rigidbody's object when that is another one.

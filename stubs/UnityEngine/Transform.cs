@@ -28,13 +28,11 @@ namespace UnityEngine
         }
 
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRot.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 
         public Vector3 lossyScale => parentRef is null ? localScl : Vector3.Scale(parentRef.lossyScale, localScl);
 
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
 
         internal Vector3 TransformPoint(Vector3 p)
         {
@@ -59,12 +57,6 @@ namespace UnityEngine
         {
             if (p == null) p = null;
             if (ReferenceEquals(p, parentRef)) return;
-            for (var t = p; t is not null; t = t.parentRef)
-                if (ReferenceEquals(t, this))
-                {
-                    Debug.LogError("SetParent: '" + name + "' cannot become a child of itself or of its own child.");
-                    return;
-                }
             Vector3 wp = position, ws = lossyScale;
             Quaternion wr = rotation;
             LinkParent(p);
@@ -96,23 +88,6 @@ namespace UnityEngine
         public int childCount => children.Count;
 
         public Transform GetChild(int index) => children[index];
-
-        // A direct child by name (inactive ones too); "a/b" walks a path.
-        public Transform Find(string n)
-        {
-            var t = this;
-            foreach (var part in n.Split('/'))
-            {
-                Transform next = null;
-                foreach (var c in t.children)
-                    if (c.owner.name == part) { next = c; break; }
-                if (next == null) return null;
-                t = next;
-            }
-            return t;
-        }
-
-        public void LookAt(Transform target) => LookAt(target.position);
 
         public void LookAt(Vector3 worldPosition)
         {

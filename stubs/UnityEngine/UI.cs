@@ -9,7 +9,6 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public class Image : Graphic
@@ -20,7 +19,7 @@ namespace UnityEngine.UI
 
     public struct ColorBlock
     {
-        public Color normalColor, highlightedColor, pressedColor, disabledColor;
+        public Color normalColor, highlightedColor;
     }
 
     public class Selectable : Behaviour
@@ -28,11 +27,8 @@ namespace UnityEngine.UI
         public ColorBlock colors = new ColorBlock
         {
             normalColor = Color.white,
-            highlightedColor = new Color(0.96f, 0.96f, 0.96f, 1f),
-            pressedColor = new Color(0.78f, 0.78f, 0.78f, 1f),
-            disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f)
+            highlightedColor = new Color(0.96f, 0.96f, 0.96f, 1f)
         };
-        public bool interactable = true;
     }
 
     public class Button : Selectable { }
@@ -40,14 +36,11 @@ namespace UnityEngine.UI
     public class Slider : Selectable
     {
         public float value;
-        public float minValue;
-        public float maxValue = 1f;
     }
 
     public class Scrollbar : Selectable
     {
         public float size = 0.2f;
-        public float value;
     }
 
     public class GridLayoutGroup : Behaviour { }
