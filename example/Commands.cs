@@ -120,8 +120,6 @@ public static class Commands
                 foreach (string u in Usage)
                     Console.WriteLine(u);
                 return true;
-            case "quit":
-                return true;   // the reading loop stops
         }
         return false;
     }

@@ -21,7 +21,6 @@ public static class Program
 
         Scene.Build();
         Host.RunFrame();
-        Commands.LoadPendingLevel();
         Console.WriteLine("Ready. Type help.");
         ReadCommands(Commands.Run);
     }
@@ -78,6 +77,5 @@ public static class Program
                 Console.WriteLine(e.Message);
             }
         });
-        GC.KeepAlive(ads);
     }
 }

@@ -29,12 +29,9 @@ public static class Scene
         GameObject gcGo = Make("GameController");
         GameController gc = gcGo.AddComponent<GameController>();
         PlayerData pd = gcGo.GetComponent<PlayerData>();
-        pd.healthMax = pd.energyMax = pd.fulnessMax = pd.waterMax = pd.warmMax = pd.oxygenMax = 100;
-        pd.healthCurrent = pd.energyCurrent = pd.fulnessCurrent = pd.waterCurrent = pd.warmCurrent = pd.oxygenCurrent = 100;
         pd.fulnessPerSecond = 0.5f;
         pd.waterPerSecond = 0.7f;
         pd.healthLossPerSecond = 2f;
-        pd.warmPerSecond = 1f;
         pd.WarmResistance = 50;
         pd.InventoryMaxSize = 12;
         gc.sndEat = Make("SndEat", gcGo).AddComponent<AudioSource>();
@@ -260,7 +257,6 @@ public static class Scene
         gc.plaingpanel = game;
         gc.inventorypanel = inventory;
         gc.boxpanel = boxPanel;
-        gc.creator = creator;
         gc.daynight = daynight;
         wc.playingPanel = game;
         wc.BoxPanel = boxPanel;

@@ -89,7 +89,6 @@ public enum ItemUsingType
 
 public enum ItemClass
 {
-    Any
 }
 
 // Clothes slots

@@ -24,14 +24,10 @@ public class InventoryBackpack : InventoryPanel
 
 	public override void AddItem(InventoryItem incomingItem)
 	{
-		if (!itemsDictionary.ContainsKey(incomingItem.type))
-			AddItemButton(incomingItem);
 	}
 
 	public override void RemoveItem(InventoryItem item)
 	{
-		if (item.parentInventory == this)
-			RemoveItem(item.type);
 	}
 
 	/// <summary>

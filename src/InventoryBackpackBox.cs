@@ -12,7 +12,7 @@ public class InventoryBackpackBox : InventoryBackpack
 		get
 		{
 			if (_instance == null)
-				_instance = FindObjectsOfType<InventoryBackpackBox>().FirstOrDefault(p => p.GetType() == typeof(InventoryBackpackBox));
+				_instance = FindObjectOfType<InventoryBackpackBox>();
 			return _instance;
 		}
 	}

@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -12,7 +11,7 @@ public class InventoryEquipped : InventoryPanel
 		get
 		{
 			if (_instance == null)
-				_instance = FindObjectsOfType<InventoryEquipped>().FirstOrDefault(p => p.GetType() == typeof(InventoryEquipped));
+				_instance = FindObjectOfType<InventoryEquipped>();
 			return _instance;
 		}
 	}
@@ -22,28 +21,17 @@ public class InventoryEquipped : InventoryPanel
 	/// </summary>
 	public override void AddItem(InventoryItem incomingItem)
 	{
-		RemoveShown(item => item != incomingItem);
+		// Walks the children directly: the panel may be inactive (equipped at game start)
+		for (int i = 0; i < transform.childCount; i++)
+			Destroy(transform.GetChild(i).gameObject);
 		incomingItem.transform.SetParent(transform, false);
 	}
 
 	public override void RemoveItem(InventoryItem item)
 	{
-		RemoveShown(shown => shown == item);
 	}
 
 	public override void RemoveItem(ItemType type)
 	{
-		RemoveShown(shown => shown.type == type);
-	}
-
-	// Walks the children directly: the panel may be inactive (equipped at game start)
-	void RemoveShown(System.Func<InventoryItem, bool> match)
-	{
-		for (int i = 0; i < transform.childCount; i++)
-		{
-			InventoryItem shown = transform.GetChild(i).GetComponent<InventoryItem>();
-			if (shown != null && match(shown))
-				Destroy(shown.gameObject);
-		}
 	}
 }

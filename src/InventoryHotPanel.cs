@@ -1,5 +1,3 @@
-using System.Linq;
-
 /// <summary>
 /// The quick panel on the playing screen. GameController hands it the backpack's new count on
 /// every change, so it mirrors the backpack's stacks; it holds no slots of its own.
@@ -12,7 +10,7 @@ public class InventoryHotPanel : InventoryBackpack
 		get
 		{
 			if (_instance == null)
-				_instance = FindObjectsOfType<InventoryHotPanel>().FirstOrDefault(p => p.GetType() == typeof(InventoryHotPanel));
+				_instance = FindObjectOfType<InventoryHotPanel>();
 			return _instance;
 		}
 	}

@@ -38,8 +38,7 @@ public class RecipeDetails : MonoBehaviour {
 
 		foreach (IngredientItem old in ingredientItems)
 		{
-			if (old != null)
-				Destroy (old.gameObject);
+			Destroy (old.gameObject);
 		}
 		ingredientItems.Clear();
 
@@ -58,13 +57,10 @@ public class RecipeDetails : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Called after every backpack change. Does nothing while no recipe is shown.
+	/// Called after every backpack change.
 	/// </summary>
 	public void UpdateCount()
 	{
-		if (recipe == null)
-			return;
-
 		foreach (IngredientItem item in ingredientItems)
 		{
 			InventoryItem held;
@@ -79,9 +75,6 @@ public class RecipeDetails : MonoBehaviour {
 	/// </summary>
 	public void Craft()
 	{
-		if (recipe == null)
-			return;
-
 		foreach (CraftingIngredient ingredient in recipe.ingredients)
 		{
 			if (!(InventoryBackpack.Instance.itemsDictionary.ContainsKey (ingredient.type) &&

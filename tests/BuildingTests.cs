@@ -78,8 +78,10 @@ public class BuildingTests : GameTest
         Assert.False(player.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>().m_UseHeadBob);
         Assert.False(player.GetComponent<Rigidbody>().useGravity);
         Assert.True(btn.localScale == Vector3.one);
+        var energy = Player.energyCurrent;
         Run("axis Vertical 1", "seconds 1", "axis Vertical 0", "axis Horizontal 1", "seconds 1", "axis Horizontal 0");
         Assert.True(boat.transform.position.z > 8);
+        Assert.Equal(energy, Player.energyCurrent);
         Assert.True(player.transform.position == boat.transform.position + new Vector3(0, 0.3f, 0));
         Assert.InRange(boat.transform.eulerAngles.y, 30, 330);
         Run("click BtnBoat SkipBoat");

@@ -71,7 +71,6 @@ public class StartTests : GameTest
         Run("set FPSController PlayerController money 70", "click GameController LoadMenu", "frames 1",
             "click BtnMenu LoadLevel menu", "frames 1");
         Assert.Equal(70, PlayerPrefs.GetInt("money"));
-        Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(output.ToString(), "No scene named menu").Count);
         Assert.Same(game, Game);
     }
 

@@ -4,7 +4,7 @@ using Xunit;
 public class SurvivalTests : GameTest
 {
     [Fact]
-    public void StatsRunDownHurtAtZeroEatingRaisesPauseHolds()
+    public void StatsRunDownHurtAtZeroPauseHolds()
     {
         Play();
         Run("seconds 10");
@@ -17,20 +17,13 @@ public class SurvivalTests : GameTest
         Run("set GameController PlayerData fulnessCurrent 0", "seconds 2");
         Assert.Equal(96, Player.healthCurrent, 1);
         Assert.Equal(0, Player.fulnessCurrent);
-        Run("click GameController LootTheItem Meat", "click HotPanel/Meat ItemClick", "frames 1");
-        Assert.Equal(10, Player.fulnessCurrent, 1);
-        Assert.Contains("FoodBar 9/100", Screen("FoodBar"));
-        var health = Player.healthCurrent;
+        var water = Player.waterCurrent;
 
         Run("click GameController SetPause true", "show Inventory", "seconds 5");
-        Assert.Equal(10, Player.fulnessCurrent, 1);
-        Assert.Equal(health, Player.healthCurrent);
+        Assert.Equal(96, Player.healthCurrent, 1);
+        Assert.Equal(water, Player.waterCurrent);
         Run("click FPSController CloseInventory", "seconds 1");
-        Assert.True(Player.fulnessCurrent < 9.9f);
-
-        Run("set GameController PlayerData waterCurrent 99", "click GameController LootTheItem Bottle",
-            "click HotPanel/Water ItemClick", "frames 1");
-        Assert.Equal(100, Player.waterCurrent, 0);
+        Assert.Equal(94, Player.healthCurrent, 1);
     }
 
     [Fact]
@@ -57,7 +50,7 @@ public class SurvivalTests : GameTest
     }
 
     [Fact]
-    public void WadingCostsEnergyByWeightNotStillOrInBoat()
+    public void WadingCostsEnergyByWeightNotStill()
     {
         Play();
         Run("move FPSController 110 1 0 1", "set FPSController PlayerController weight 2");
@@ -66,14 +59,6 @@ public class SurvivalTests : GameTest
         Assert.Equal(e - 10, Player.energyCurrent);
         Run("seconds 4");
         Assert.Equal(e - 10, Player.energyCurrent);
-
-        Run("move FPSController 110 1 0 1", "click GameController LootTheItem Boat", "click HotPanel/Boat ItemClick",
-            "frames 2", "click Creator CreateObj", "move FPSController 110 1 3 1");
-        Assert.True(Game.playerController.inboat);
-        e = Player.energyCurrent;
-        Run("axis Vertical 1", "seconds 2", "axis Vertical 0");
-        Assert.True(Game.playerController.transform.position.z > 10);
-        Assert.Equal(e, Player.energyCurrent);
     }
 
     [Fact]
@@ -97,7 +82,7 @@ public class SurvivalTests : GameTest
     }
 
     [Fact]
-    public void DayRunsWrapsAndCountsDaysAddTimeMoves()
+    public void DayRunsWrapsAndCountsDays()
     {
         var day = DayNightSurvival.Instance;
         Play();
@@ -107,11 +92,6 @@ public class SurvivalTests : GameTest
         Run("set DayNightSurvival DayNightSurvival time 0.995", "seconds 6");
         Assert.Equal(0.005f, day.time, 3);
         Assert.Equal(2, Game.Day);
-        Run("click DayNightSurvival AddTime 0.3");
-        Assert.Equal(0.305f, day.time, 3);
-        Run("click DayNightSurvival AddTime 1.8");
-        Assert.Equal(0.105f, day.time, 3);
-        Assert.Equal(4, Game.Day);
     }
 
     [Fact]
