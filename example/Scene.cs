@@ -103,11 +103,11 @@ public static class Scene
         Pickup("Meat", ItemType.Meat, 5, -40);
         Pickup("Fish", ItemType.Fish, 5, -60);
         LootItem money = Pickup("MoneyTreasure", ItemType.Fists, 5, -80);
+        money.IsMoneyTresure = true;
+        money.money = 100;
         Pickup("Rope", ItemType.Rope, 5, -100);
         Pickup("Jacket", ItemType.YBody, 5, -120);
         Pickup("Gloves", ItemType.YHands, 5, -140);
-        money.IsMoneyTresure = true;
-        money.money = 100;
         LootItem crate = Pickup("Crate", ItemType.Fists, 25, 0);
         crate.doDestroyObject = false;
         crate.MaxSize = 5;

@@ -189,8 +189,7 @@ namespace UnityEngine
             if (typeof(RectTransform).IsAssignableFrom(type))
                 return MakeRect(go);
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in new[] { rc.m_Type0 })
-                    if (t != null && !t.IsAbstract && go.GetComponent(t) == null) AddComponent(go, t);
+                if (go.GetComponent(rc.m_Type0) == null) AddComponent(go, rc.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
             Serializer.FillEmpty(c);
             c.owner = go;
