@@ -28,14 +28,15 @@ public class ArmoryItemSprite : MonoBehaviour
   
         if (Type != ItemType.Fists)
         {
+            //Добавляем вещь в рюкзак
+            GameController.Instance.LootTheItem(Type);          
+            if (!GameController.Instance.canloot) return;   // a full backpack: it stays on
+
             //Удаляем иконку
             SlotImage.sprite = TempSprite;
 
             //Удаляем вещь
             GameController.Instance.Slots.Remove(slot);
-
-            //Добавляем вещь в рюкзак
-            GameController.Instance.LootTheItem(Type);          
 
             GameController.Instance.playerData.ChangeMaxStats(-clothingItem.AddHealth, -clothingItem.AddEnergy, -clothingItem.AddWarm, -clothingItem.WarmCoaf);
             Type = ItemType.Fists;

@@ -41,7 +41,7 @@ public class Arrow : MonoBehaviour {
     public void Shoot() {
         Transform tmpCamTransform = Camera.main.transform;
         //Плучаем все объекты на которые мы попали      
-        var hitArray = Physics.RaycastAll(tmpCamTransform.position, tmpCamTransform.forward, 500f);
+        var hitArray = Physics.RaycastAll(tmpCamTransform.position, tmpCamTransform.forward, 500f).OrderBy(h => h.distance);
         //Плучаем первый попавшийся объект, игнорируя игркоа
         var hit = hitArray.FirstOrDefault(h => h.rigidbody == null || !h.rigidbody.CompareTag("Player"));
         //Если мы куда-то попали

@@ -57,7 +57,7 @@ public class BotController : MonoBehaviour {
     private float tmr; //Для смены состояний ИИ бота
     private Transform pltr; //Трансформ игрока
     private Quaternion tq; //Кватернион для дальнейших расчетов ротации
-    private float uwtmr = 0f; //Таймер для уничтожения ИИ
+    private float uwtmr = -1f; //Таймер для уничтожения ИИ
     private AudioSource sound; //Компонент аудио
     private Animator animator;
     private Animation animation;
@@ -72,9 +72,9 @@ public class BotController : MonoBehaviour {
 		tq = transform.rotation;
 		sound = GetComponent<AudioSource>();
         if (SoundAttack != null && SoundDeath  != null && SoundGetHit != null){ hasSound = true; }
-        if (IsAnimation) {
+        if (WithAnimation && IsAnimation) {
             animation = AnimationObject.GetComponent<Animation> ();
-        } else {
+        } else if (WithAnimation) {
             animator = AnimationObject.GetComponent<Animator> ();
         }
 		rb = GetComponent<Rigidbody>();
@@ -165,7 +165,7 @@ public class BotController : MonoBehaviour {
 				}
 				
 				if(HealthCurrent > 0){
-                    uwtmr = uwtmr <= 0 ? 0 : uwtmr + Time.deltaTime;
+                    uwtmr = uwtmr < 0 ? uwtmr : uwtmr + Time.deltaTime;
 					if(uwtmr > 3){
 						if(BotSpawnPoint.Bots.Contains(this.gameObject)){
 							BotSpawnPoint.Bots.Remove(this.gameObject);

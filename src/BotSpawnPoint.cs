@@ -178,11 +178,11 @@ public class BotSpawnPoint : MonoBehaviour
 				if (md > 8)
 				{
 					if (type == BotType.Fish)
-						g = Instantiate(Resources.Load("Bots/" + FishPrefabNames[Random.Range(0, FishPrefabNames.Length)]), transform.position + new Vector3(0f, Random.Range(transform.position.y + 2f, -3f), 0f), Quaternion.Euler(new Vector3(0f, Random.Range(0, 359), 0f))) as GameObject;
+						g = Instantiate(Resources.Load("Bots/" + FishPrefabNames[Random.Range(0, FishPrefabNames.Length)]), new Vector3(transform.position.x, Random.Range(transform.position.y + 2f, -3f), transform.position.z), Quaternion.Euler(new Vector3(0f, Random.Range(0, 359), 0f))) as GameObject;
 					else if (type == BotType.Random)
-						g = Instantiate(BotSpawns[Random.Range(0, BotSpawns.Length)], transform.position + new Vector3(0f, transform.position.y + 1f, 0f), Quaternion.Euler(new Vector3(0f, Random.Range(0, 359), 0f)));
+						g = Instantiate(BotSpawns[Random.Range(0, BotSpawns.Length)], new Vector3(transform.position.x, transform.position.y + 1f, transform.position.z), Quaternion.Euler(new Vector3(0f, Random.Range(0, 359), 0f)));
 					else if (type == BotType.Bird)
-						g = Instantiate(Resources.Load("Bots/" + BirdPrefabNames[Random.Range(0, BirdPrefabNames.Length)]), transform.position + new Vector3(0f, transform.position.y + Random.Range(5f, 10f), 0f), Quaternion.Euler(new Vector3(0f, Random.Range(0, 359), 0f))) as GameObject;
+						g = Instantiate(Resources.Load("Bots/" + BirdPrefabNames[Random.Range(0, BirdPrefabNames.Length)]), new Vector3(transform.position.x, transform.position.y + Random.Range(5f, 10f), transform.position.z), Quaternion.Euler(new Vector3(0f, Random.Range(0, 359), 0f))) as GameObject;
 
 					g.transform.SetParent(transform);
 

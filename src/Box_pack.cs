@@ -122,6 +122,7 @@ public class Box_pack : InventoryPanel
                             {
                                 itemsDictionary.Remove(type[i]);
                                 Destroy(item.gameObject);
+                                CurrentSize--;
                             }
                             // Writing count after Destroy still works, because Unity destroys the
                             // object only at the end of the frame.
@@ -162,10 +163,11 @@ public class Box_pack : InventoryPanel
         {
             item = itemsDictionary[type];
             CanPoot = true;
-            if (count <= 0)
+            if (item.count + count <= 0)
             {
                 itemsDictionary.Remove(type);
                 Destroy(item.gameObject);
+                CurrentSize--;
             }
             item.count += count;
         }

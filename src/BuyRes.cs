@@ -25,8 +25,8 @@ public class BuyRes : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Buys only with enough scores. Grants items one at a time, then deducts the cost, unpauses
-	/// and hides "Mag", which Find needs active.
+	/// Buys only with enough scores. Grants items one at a time, then deducts the cost if the
+	/// backpack took them, unpauses and hides "Mag", which Find needs active.
 	/// </summary>
 	public void BuyR() 
     {
@@ -37,7 +37,7 @@ public class BuyRes : MonoBehaviour {
                 gc.LootTheItem(itemt);
             }
 			
-			gc.scores -= cost;
+			if (gc.canloot) gc.scores -= cost;
             GameController.Instance.SetPause(false);
             GameObject.Find("Mag").SetActive(false);
             // A '/' inside txt adds a third part and changes the event shape.

@@ -49,6 +49,7 @@ public class ChangeObjectToPrefab : MonoBehaviour {
                 go.transform.parent = transform;
 
                 DestroyImmediate(objects[i].gameObject);
+                objects[i] = go.transform;
             }
             doIt = false;
         }

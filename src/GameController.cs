@@ -266,7 +266,7 @@ public class GameController : MonoBehaviour
 
         foreach (ItemType it in Enum.GetValues(typeof(ItemType)))
         {
-            LoadItem(it);
+            if (it != ItemType.Fists) LoadItem(it);   // LoadStartingLoots gave them
         }
 
         if (PlayerPrefs.HasKey("PPX"))
@@ -418,7 +418,7 @@ public class GameController : MonoBehaviour
             if (canCook)
             {
                 LootTheItem(ItemType.FriedMeat);
-                ConsumeItem(ItemType.Meat);
+                if (canloot) ConsumeItem(ItemType.Meat);
                 weaponController.CloseInventory();
                 sndFry.Play();
             }
@@ -538,7 +538,8 @@ public class GameController : MonoBehaviour
                         }
                         else LootTheItem(loo);
                         SetPause(false);
-                        if (loo.parentSI != null) loo.parentSI.SetActive(false); else if (!loo.IsWater) Destroy(loo.gameObject);
+                        if (!canloot) { loo.canLoot = true; loo.lootsCount++; }   // refused: the item stays
+                        else if (loo.parentSI != null) loo.parentSI.SetActive(false); else if (!loo.IsWater) Destroy(loo.gameObject);
                         btnLoot.SetActive(false);
                     }
                     else

@@ -59,7 +59,7 @@ public class InventoryItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
 	public bool showCount
 	{
 		get { return _showCount; }
-		set { countText.enabled = true; _showCount = value; }
+		set { countText.enabled = value; _showCount = value; }
 	}
 	
 	Text _countText;

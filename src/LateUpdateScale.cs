@@ -9,8 +9,8 @@ public class LateUpdateScale : MonoBehaviour {
 		sb = GetComponent<Scrollbar>();
 	}
 	
-	// Update is called once per frame
-	void Update () {
+	// LateUpdate, so the size is set after the scroll view has updated it this frame
+	void LateUpdate () {
 		// The handle size is reset to zero every frame, so it stays minimal whatever the content
 		// length.
 		sb.size = 0;

@@ -47,7 +47,7 @@ public class UnderwaterCamera : MonoBehaviour {
 			
 			RenderSettings.fogDensity = fogDensityUnder;
 			
-			// Solid colour clear underwater. Above water, clearFlags is set to Nothing.
+			// Solid colour clear underwater. Above water, it goes back to Skybox.
 			cam.clearFlags = CameraClearFlags.SolidColor;
 			isUnder = true;
 			
@@ -67,7 +67,7 @@ public class UnderwaterCamera : MonoBehaviour {
 
 			RenderSettings.fogDensity = fogDensityOver;
 
-			cam.clearFlags = CameraClearFlags.Nothing;
+			cam.clearFlags = CameraClearFlags.Skybox;
 
 			isUnder = false;
 

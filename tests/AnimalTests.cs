@@ -32,6 +32,16 @@ public class AnimalTests : GameTest
         Assert.Equal(BotType.Fish, Point("SpawnFish").Type);
         Assert.NotEmpty(Point("SpawnFish").bots);
         Assert.All(Point("SpawnFish").bots, b => Assert.StartsWith("BotFish", b.name));
+        Assert.All(Point("SpawnFish").bots, b => Assert.Equal(-3f, b.transform.position.y));
+    }
+
+    [Fact]
+    public void SpawnsStandOnAPointAboveTheGround()
+    {
+        Run("move SpawnRandom 0 10 100 0");
+        Play();
+        Run("seconds 3");
+        Assert.Equal(11f, Point("SpawnRandom").bots[0].transform.position.y, 3);
     }
 
     [Fact]

@@ -11,6 +11,8 @@ public class BackpackTests : GameTest
         Assert.Equal(3, Count(ItemType.Wood));
         Assert.Equal(slots + 1, Player.InventorySize);
         Assert.Contains("Wood x3", Screen("HotPanel"));
+        Run("set HotPanel/Wood InventoryItem showCount false");
+        Assert.DoesNotContain("Count \"3\"", Screen("HotPanel/Wood"));
 
         Game.ConsumeItem(ItemType.Wood);
         Game.ConsumeItem(ItemType.Wood);

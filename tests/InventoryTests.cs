@@ -73,6 +73,12 @@ public class InventoryTests : GameTest
         Assert.Equal(max, Player.healthMax);
         Assert.Same(Game.Body.TempSprite, Game.Body.SlotImage.sprite);
         Assert.False(Game.Slots.ContainsKey(Slot.body));
+
+        Run("click GameController LootTheItem YHands", "click GameController Wear YHands", "frames 1");
+        Player.InventoryMaxSize = Player.InventorySize;
+        Run("click Inventory/Hands Onclick");
+        Assert.Equal(ItemType.YHands, Game.Slots[Slot.hand]);
+        Assert.Equal(ItemType.YHands, Game.Hands.Type);
     }
 
     [Fact]
@@ -133,6 +139,10 @@ public class InventoryTests : GameTest
         Loot("Meat", "Meat");
         Run("set GameController GameController canCook false", "click GameController Cook", "frames 1");
         Assert.Equal(0, Count(ItemType.FriedMeat));
+        Player.InventoryMaxSize = Player.InventorySize;
+        Run("set GameController GameController canCook true", "click GameController Cook", "frames 1");
+        Assert.Equal(2, Count(ItemType.Meat));
+        Player.InventoryMaxSize = 12;
 
         Run("set GameController GameController canCook true", "click GameController Cook", "frames 1");
         Assert.Equal(1, Count(ItemType.FriedMeat));

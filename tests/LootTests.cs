@@ -33,6 +33,9 @@ public class LootTests : GameTest
         Assert.Equal(0, Count(ItemType.Stone));
         Assert.Contains("Can`t loot", Screen("Journal"));
         Player.InventoryMaxSize = 12;
+        Run("move FPSController 5 1 -10", "move FPSController 5 1 -20");
+        Take();
+        Assert.Equal(1, Count(ItemType.Stone));
         Object.Instantiate(Find("Fish"));
         Run("move FPSController 5 1 -60");
         Random.InitState(0);
@@ -99,6 +102,14 @@ public class LootTests : GameTest
         Assert.False(box.itemsDictionary.ContainsKey(ItemType.Stone));
         Assert.Equal(0, Count(ItemType.Wood));
         Assert.Equal(3, box.itemsDictionary[ItemType.Wood].count);
+
+        box.UpdateItemCount(ItemType.Wood, -1);
+        Assert.Equal(2, box.itemsDictionary[ItemType.Wood].count);
+        box.UpdateItemCount(new[] { ItemType.Wood }, new[] { 0 });
+        Run("click BoxPanel/BackpackBox/Stone ItemClick", "frames 1");
+        Assert.Equal(1, box.itemsDictionary[ItemType.Stone].count);
+        box.UpdateItemCount(ItemType.Meat, -1);
+        Assert.Equal(1, box.CurrentSize);
     }
 
     [Fact]
@@ -142,7 +153,12 @@ public class LootTests : GameTest
         Run("show Mag", "click Mag/BuyWood BuyR");
         Assert.Equal(0, Count(ItemType.Wood));
         Assert.True(Find("Mag").activeSelf);
-        Run("cheat money 150", "click Mag/BuyWood BuyR");
+        Run("cheat money 150");
+        Player.InventoryMaxSize = Player.InventorySize;
+        Run("click Mag/BuyWood BuyR");
+        Assert.Equal(150, Game.scores);
+        Player.InventoryMaxSize = 12;
+        Run("show Mag", "click Mag/BuyWood BuyR");
         Assert.Equal(5, Count(ItemType.Wood));
         Assert.Equal(50, Game.scores);
         Assert.False(Find("Mag").activeSelf);

@@ -45,6 +45,7 @@ public class MissionTests : GameTest
         Walk("MapPiece1");
         Assert.Equal(1, coin.playCount);
         Assert.True(Find("Map").activeSelf);
+        Assert.DoesNotContain("Exception", output.ToString());
         Assert.False(Game.PMapa[0].activeSelf);
         Assert.Equal(1, M.encounters);
 
@@ -69,6 +70,16 @@ public class MissionTests : GameTest
         Run("move FPSController -60 1 70", "frames 50");
         Assert.Equal(1, Bosses());
         Assert.False(M.Lock.activeSelf);
+    }
+
+    [Fact]
+    public void PlayerWinShowsTheWinScreen()
+    {
+        Play();
+        Run("click FPSController Win");
+        Assert.True(Game.ScreenWin.activeSelf);
+        Assert.False(Game.ScreenLose.activeSelf);
+        Assert.Equal(0, Time.timeScale);
     }
 
     [Fact]

@@ -76,7 +76,7 @@ public class SurvivalTests : GameTest
         Assert.Equal("MainCamera\n  RainParticles\n  RainSound\n", Screen("MainCamera").Replace("\r", ""));
         Assert.Equal(cam.fogColorOver, RenderSettings.fogColor);
         Assert.Equal(0.005f, RenderSettings.fogDensity);
-        Assert.Equal(CameraClearFlags.Nothing, cam.GetComponent<Camera>().clearFlags);
+        Assert.Equal(CameraClearFlags.Skybox, cam.GetComponent<Camera>().clearFlags);
         RenderSettings.fogColor = Color.gray;
         RenderSettings.fogDensity = 0.01f;
     }

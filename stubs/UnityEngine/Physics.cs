@@ -118,6 +118,7 @@ namespace UnityEngine
         public Collider collider => hitCollider;
         public Rigidbody rigidbody => hitCollider is null ? null : hitCollider.attachedRigidbody;
         public Vector3 point => hitPoint;
+        public float distance => hitDistance;
     }
 
     public static class Physics
