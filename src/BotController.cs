@@ -53,23 +53,23 @@ public class BotController : MonoBehaviour {
     private float turnSpeed = 0f;
     private bool canAttack = true;
     private float attackTimer = 0f;
-    private float wtmr; //Для разворота ИИ бота
-    private float tmr; //Для смены состояний ИИ бота
-    private Transform pltr; //Трансформ игрока
-    private Quaternion tq; //Кватернион для дальнейших расчетов ротации
-    private float uwtmr = -1f; //Таймер для уничтожения ИИ
+    private float turnAwayTimer; //Для разворота ИИ бота
+    private float stateTimer; //Для смены состояний ИИ бота
+    private Transform playerTransform; //Трансформ игрока
+    private Quaternion savedRotation; //Кватернион для дальнейших расчетов ротации
+    private float despawnTimer = -1f; //Таймер для уничтожения ИИ
     private AudioSource sound; //Компонент аудио
     private Animator animator;
     private Animation animation;
     private Rigidbody rb;
-    private Vector3 v0;
+    private Vector3 startPosition;
 
     // Use this for initialization
     void Awake () {
         HealthMax += MissionCheck.Instance.GameLvl * 3;
         HealthCurrent = HealthMax;
-		pltr = GameController.Instance.pltr;
-		tq = transform.rotation;
+		playerTransform = GameController.Instance.pltr;
+		savedRotation = transform.rotation;
 		sound = GetComponent<AudioSource>();
         if (SoundAttack != null && SoundDeath  != null && SoundGetHit != null){ hasSound = true; }
         if (WithAnimation && IsAnimation) {
@@ -78,7 +78,7 @@ public class BotController : MonoBehaviour {
             animator = AnimationObject.GetComponent<Animator> ();
         }
 		rb = GetComponent<Rigidbody>();
-		v0 = transform.position;
+		startPosition = transform.position;
 	}
 
 	void OnEnable(){
@@ -94,8 +94,8 @@ public class BotController : MonoBehaviour {
 		runSpeed = MoveSpeed / 2f;
 	}
 	
-	private void ChangeState(BotState a){
-		State = a;
+	private void ChangeState(BotState state){
+		State = state;
 		if (WithAnimation) {
 			if (State == BotState.Idle) {
                 if (IsAnimation) {
@@ -152,21 +152,19 @@ public class BotController : MonoBehaviour {
 					if (NightVision != null) {
 						if (NightVision.activeSelf) {
 							NightVision.SetActive (false);
-							Damage = Damage;
 						}
 					}
 				} else {
 					if (NightVision != null) {
 						if (!NightVision.activeSelf) {
-							Damage = Damage;
 							NightVision.SetActive (true);
 						}
 					}
 				}
 				
 				if(HealthCurrent > 0){
-                    uwtmr = uwtmr < 0 ? uwtmr : uwtmr + Time.deltaTime;
-					if(uwtmr > 3){
+                    despawnTimer = despawnTimer < 0 ? despawnTimer : despawnTimer + Time.deltaTime;
+					if(despawnTimer > 3){
 						if(BotSpawnPoint.Bots.Contains(this.gameObject)){
 							BotSpawnPoint.Bots.Remove(this.gameObject);
 						}
@@ -198,22 +196,22 @@ public class BotController : MonoBehaviour {
 						transform.position += transform.forward * runSpeed * 2.5f * Time.deltaTime;
 					}
 
-					wtmr = wtmr <= 0 ? 0 : wtmr - Time.deltaTime;
-					if (wtmr == 0) {
-						tmr += Time.deltaTime;
-						if (tmr > 2) {
-							tmr = 0;
-							int tm = Random.Range (0, 10);
+					turnAwayTimer = turnAwayTimer <= 0 ? 0 : turnAwayTimer - Time.deltaTime;
+					if (turnAwayTimer == 0) {
+						stateTimer += Time.deltaTime;
+						if (stateTimer > 2) {
+							stateTimer = 0;
+							int roll = Random.Range (0, 10);
 						
-							if (tm == 1) {
+							if (roll == 1) {
 								if (Type != BotType.Animal) {
 									ChangeState (BotState.Walk);
 								} else {
 									ChangeState (BotState.Idle);
 								}
-							} else if (tm == 2) {
+							} else if (roll == 2) {
 								ChangeState (BotState.Run);
-							} else if (tm == 3) {
+							} else if (roll == 3) {
 								ChangeState (BotState.Walk);
 							}
 						}
@@ -226,9 +224,9 @@ public class BotController : MonoBehaviour {
 
                                 //Движение для рыбы сложнее
 		                        if (Type == BotType.Fish) {
-                                    if (Mathf.Abs(transform.position.y - pltr.position.y) > 1) {
+                                    if (Mathf.Abs(transform.position.y - playerTransform.position.y) > 1) {
                                         if (CurrentDistance > DistanceToAttack * 2) {
-                                            if (transform.position.y > pltr.position.y - 0.5f) {                                            
+                                            if (transform.position.y > playerTransform.position.y - 0.5f) {                                            
                                                 rb.AddForce(new Vector3(0, -100 * Time.deltaTime, 0));
                                             } else {
                                                 rb.AddForce(new Vector3(0, 100 * Time.deltaTime, 0));
@@ -245,12 +243,12 @@ public class BotController : MonoBehaviour {
                                 }
 
                                 //Не уходит в наклон Null
-                                tq = transform.rotation;
-                                transform.rotation = Quaternion.Euler(new Vector3(0, tq.eulerAngles.y, 0));
+                                savedRotation = transform.rotation;
+                                transform.rotation = Quaternion.Euler(new Vector3(0, savedRotation.eulerAngles.y, 0));
 
 				                //Таймер атаки
 				                attackTimer = attackTimer <= 0 ? 0 : attackTimer - Time.deltaTime;
-                                canAttack = attackTimer == 0 ? true : false;
+                                canAttack = attackTimer == 0;
 
                                 //Атакуем игрока, если может и не атакует ничего кроме него
                                 if (canAttack) {
@@ -274,12 +272,12 @@ public class BotController : MonoBehaviour {
 
 				            }else if(CurrentDistance < DistanceToFollow && BehaviourType == BotAggressiveness.Flee){
                                 //Не уходит в наклон Null
-                                transform.rotation = Quaternion.Euler(new Vector3(0, tq.eulerAngles.y, 0));
+                                transform.rotation = Quaternion.Euler(new Vector3(0, savedRotation.eulerAngles.y, 0));
 				                transform.rotation = Quaternion.LookRotation(GameController.Instance.pltr.position - transform.position, Vector3.up);
 
                                 //Меняем вектор на обратный
-                                tq = transform.rotation;
-				                transform.rotation = Quaternion.Euler(new Vector3(0, tq.eulerAngles.y + 180, 0));
+                                savedRotation = transform.rotation;
+				                transform.rotation = Quaternion.Euler(new Vector3(0, savedRotation.eulerAngles.y + 180, 0));
 
                                 runSpeed = MoveSpeed;
 
@@ -382,19 +380,19 @@ public class BotController : MonoBehaviour {
 		if (col.tag != "Player") {
 			if (HealthCurrent > 0) {
 				if (col.name == "WATER" && Type != BotType.Fish) {
-					wtmr = 5f;
+					turnAwayTimer = 5f;
 					turnSpeed = 0;
 					//Уходим от воды
-					tq = transform.rotation;
-					transform.rotation = Quaternion.Euler (new Vector3 (0, tq.eulerAngles.y + 180, 0));
+					savedRotation = transform.rotation;
+					transform.rotation = Quaternion.Euler (new Vector3 (0, savedRotation.eulerAngles.y + 180, 0));
 				} else {
 					if (WithAnimation == false) {
 						if (Type != BotType.Animal) {
-							wtmr = 10f;
+							turnAwayTimer = 10f;
 							turnSpeed = 0;
 							//Обходим любой триггер
-							tq = transform.rotation;
-							transform.rotation = Quaternion.Euler (new Vector3 (0, tq.eulerAngles.y + 180 + Random.Range (-50, 50), 0));
+							savedRotation = transform.rotation;
+							transform.rotation = Quaternion.Euler (new Vector3 (0, savedRotation.eulerAngles.y + 180 + Random.Range (-50, 50), 0));
 						}
 					}
 				}
@@ -407,7 +405,7 @@ public class BotController : MonoBehaviour {
  	    if (col.tag != "Player") {
 			if (HealthCurrent > 0) {
 				if (col.tag == "botBorder" && Type != BotType.Fish) {
-					uwtmr = 0;
+					despawnTimer = 0;
 				}
 			}
 		}
@@ -417,12 +415,12 @@ public class BotController : MonoBehaviour {
 	private void OnCollisionEnter(Collision col){
 		if (!WithAnimation) {
 			if (Type != BotType.Animal) {
-				if (wtmr == 0f) {
-					wtmr = 3f;
+				if (turnAwayTimer == 0f) {
+					turnAwayTimer = 3f;
 					turnSpeed = 0;
 					//Избегаем столкновения - обходим
-					tq = transform.rotation;
-					transform.rotation = Quaternion.Euler (new Vector3 (0, tq.eulerAngles.y + 180 + Random.Range (-50, 50), 0));
+					savedRotation = transform.rotation;
+					transform.rotation = Quaternion.Euler (new Vector3 (0, savedRotation.eulerAngles.y + 180 + Random.Range (-50, 50), 0));
 				}
 			}
 		}

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 public class BotSpawnPoint : MonoBehaviour
 {
-	Transform pltr, wtrtr;
+	Transform playerTransform, waterTransform;
 	
 	/// <summary>
 	/// Тип появляющихся ботов
@@ -44,7 +44,7 @@ public class BotSpawnPoint : MonoBehaviour
 		}
 	}
 
-	int rnd;
+	int roll;
 	
 	/// <summary>
 	/// Получает или задает максимальную дистанцию спавна
@@ -89,12 +89,12 @@ public class BotSpawnPoint : MonoBehaviour
 		Destroy(GetComponent<MeshFilter>());
 		
 		// Requires an object named PlayerObjectName in the scene, otherwise this throws.
-		pltr = GameObject.Find(PlayerObjectName).transform;
+		playerTransform = GameObject.Find(PlayerObjectName).transform;
 		//нам нужен игрок, ибо мир вокруг нас
 		
 		if (GameObject.Find(WaterObjectName) != null)
 
-			wtrtr = GameObject.Find(WaterObjectName).transform;
+			waterTransform = GameObject.Find(WaterObjectName).transform;
 		//и нам нужен Water object, дабы заспавнить рыб
 
 		//просто всё зануляем
@@ -103,11 +103,11 @@ public class BotSpawnPoint : MonoBehaviour
 			Bots.Clear();
 		
 		//если позиция этого объекта ниже водной поверхности - это группа рыб
-		if (wtrtr != null)
+		if (waterTransform != null)
 		{
 			// A point below the water surface becomes Fish, whatever Type was set in the
 			// Inspector.
-			if (transform.position.y < wtrtr.position.y)
+			if (transform.position.y < waterTransform.position.y)
 			{
 				//тогда это рыба!
 				Type = BotType.Fish;
@@ -115,19 +115,19 @@ public class BotSpawnPoint : MonoBehaviour
 		}
 	}
 	
-	float d;    //дистанция между нами и ...
-	float md;   //дистанция до ближайшего бота
-	float t;    //таймер для спавна
-	GameObject g;
+	float distance;    //дистанция между нами и ...
+	float nearestDistance;   //дистанция до ближайшего бота
+	float spawnTimer;    //таймер для спавна
+	GameObject bot;
 	
 	void Update()
 	{
 		//и нечего каждый фрейм мобов заспавнивать
-		t += Time.deltaTime;
+		spawnTimer += Time.deltaTime;
 		// One spawn attempt per Timer seconds, e.g. about once a second with Timer 1.
-		if (t > Timer)
+		if (spawnTimer > Timer)
 		{
-			t = 0f;
+			spawnTimer = 0f;
 			CreateBot(Type);
 		}
 	}
@@ -135,34 +135,34 @@ public class BotSpawnPoint : MonoBehaviour
 	void CreateBot(BotType type)
 	{
 		// Range(1,100) yields 1 to 99, so 50 passes 50 of 99 rolls.
-		rnd = Random.Range(1, 100);
-		if (rnd <= this.RandomInstancePercent)
+		roll = Random.Range(1, 100);
+		if (roll <= this.RandomInstancePercent)
 		{
-			d = Vector3.Distance(pltr.position, transform.position);
+			distance = Vector3.Distance(playerTransform.position, transform.position);
 			// Both bounds are exclusive: spawns happen only between 70 and 180 units from the
 			// player by default.
-			if (d > MinInstanceDistance && d < MaxInstanceDistance)
+			if (distance > MinInstanceDistance && distance < MaxInstanceDistance)
 			{
 				//ок место не рядом с игроком
 				
-				int cnt = bots.Count;//текущее кол-во мобов для этого спавна
-				int cnt2 = Bots.Count; //для всех спавнов
+				int count = bots.Count;//текущее кол-во мобов для этого спавна
+				int sharedCount = Bots.Count; //для всех спавнов
 
 				// The cap is checked against the shared static list, not this point's own bots.
-				if (cnt2 < MaxBotsInSpawnPoint)
+				if (sharedCount < MaxBotsInSpawnPoint)
 				{
 					// Starts high so a point with no living bots passes the spacing check.
-					md = 99999; //ближайший моб
-					for (int i = 0; i < cnt; i++)
+					nearestDistance = 99999; //ближайший моб
+					for (int i = 0; i < count; i++)
 					{
 						//убитые мобы уничтожаются, их убираем из списка
 						if (bots[i] != null)
 						{
-							d = Vector3.Distance(bots[i].transform.position, transform.position);
+							distance = Vector3.Distance(bots[i].transform.position, transform.position);
 							// Distances under 0.001 are ignored, so a bot exactly on the point
 							// does not count as nearest.
-							if (d > 0.001f && d < md)
-								md = d;
+							if (distance > 0.001f && distance < nearestDistance)
+								nearestDistance = distance;
 						}
 						else
 						{
@@ -170,25 +170,25 @@ public class BotSpawnPoint : MonoBehaviour
 							// keeps the next entry from being skipped.
 							bots.RemoveAt(i);
 							i--;
-							cnt--;
+							count--;
 						}
 					}
 
 				// Spawns only if the nearest tracked bot is more than 8 units from the point.
-				if (md > 8)
+				if (nearestDistance > 8)
 				{
 					if (type == BotType.Fish)
-						g = Instantiate(Resources.Load("Bots/" + FishPrefabNames[Random.Range(0, FishPrefabNames.Length)]), new Vector3(transform.position.x, Random.Range(transform.position.y + 2f, -3f), transform.position.z), Quaternion.Euler(new Vector3(0f, Random.Range(0, 359), 0f))) as GameObject;
+						bot = Instantiate(Resources.Load("Bots/" + FishPrefabNames[Random.Range(0, FishPrefabNames.Length)]), new Vector3(transform.position.x, Random.Range(transform.position.y + 2f, -3f), transform.position.z), Quaternion.Euler(new Vector3(0f, Random.Range(0, 359), 0f))) as GameObject;
 					else if (type == BotType.Random)
-						g = Instantiate(BotSpawns[Random.Range(0, BotSpawns.Length)], new Vector3(transform.position.x, transform.position.y + 1f, transform.position.z), Quaternion.Euler(new Vector3(0f, Random.Range(0, 359), 0f)));
+						bot = Instantiate(BotSpawns[Random.Range(0, BotSpawns.Length)], new Vector3(transform.position.x, transform.position.y + 1f, transform.position.z), Quaternion.Euler(new Vector3(0f, Random.Range(0, 359), 0f)));
 					else if (type == BotType.Bird)
-						g = Instantiate(Resources.Load("Bots/" + BirdPrefabNames[Random.Range(0, BirdPrefabNames.Length)]), new Vector3(transform.position.x, transform.position.y + Random.Range(5f, 10f), transform.position.z), Quaternion.Euler(new Vector3(0f, Random.Range(0, 359), 0f))) as GameObject;
+						bot = Instantiate(Resources.Load("Bots/" + BirdPrefabNames[Random.Range(0, BirdPrefabNames.Length)]), new Vector3(transform.position.x, transform.position.y + Random.Range(5f, 10f), transform.position.z), Quaternion.Euler(new Vector3(0f, Random.Range(0, 359), 0f))) as GameObject;
 
-					g.transform.SetParent(transform);
+					bot.transform.SetParent(transform);
 
 					// Tracked for the spacing check and null cleanup above.
-					bots.Add(g);
-					Bots.Add(g);
+					bots.Add(bot);
+					Bots.Add(bot);
 				}
 				}
 			}
