@@ -12,12 +12,12 @@ public class Arrow : MonoBehaviour {
 
     public int damage = 20;
     public float destroyTimer = 10f;
-    private float tdestr = 0.3f;
+    private float armingDelay = 0.3f;
     // Use this for initialization
   
     void Awake()
     {
-        tdestr = 0.3f;
+        armingDelay = 0.3f;
         coll = GetComponent<Collider>();
         rbody = GetComponent<Rigidbody>();
         force = GetComponent<ConstantForce>();
@@ -27,7 +27,7 @@ public class Arrow : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-        tdestr -= Time.deltaTime;
+        armingDelay -= Time.deltaTime;
 	    if (hasHit)
         {
             destroyTimer -= Time.deltaTime;
@@ -39,9 +39,9 @@ public class Arrow : MonoBehaviour {
 
     //Выстрел
     public void Shoot() {
-        Transform tmpCamTransform = Camera.main.transform;
+        Transform camTransform = Camera.main.transform;
         //Плучаем все объекты на которые мы попали      
-        var hitArray = Physics.RaycastAll(tmpCamTransform.position, tmpCamTransform.forward, 500f).OrderBy(h => h.distance);
+        var hitArray = Physics.RaycastAll(camTransform.position, camTransform.forward, 500f).OrderBy(h => h.distance);
         //Плучаем первый попавшийся объект, игнорируя игркоа
         var hit = hitArray.FirstOrDefault(h => h.rigidbody == null || !h.rigidbody.CompareTag("Player"));
         //Если мы куда-то попали
@@ -50,7 +50,7 @@ public class Arrow : MonoBehaviour {
             //Выставляем трансформ базового игрового объекта(лук) на основе того, куда ты попал
             transform.parent.LookAt(hit.point);
             //Debug - линия, по которой можно отследить, куда именно ты попал
-            Debug.DrawLine(tmpCamTransform.position, hit.point, Color.red,2f);
+            Debug.DrawLine(camTransform.position, hit.point, Color.red,2f);
         }
         
         transform.parent = null;
@@ -64,19 +64,18 @@ public class Arrow : MonoBehaviour {
 
     public void OnCollisionEnter(Collision other)
     {
-        if(tdestr < 0){
+        if(armingDelay < 0){
             if (other.gameObject.tag == "Animal")
             {
-                BotController tmp2 = other.gameObject.GetComponent<BotController>();
-                if(tmp2 != null)
+                BotController bot = other.gameObject.GetComponent<BotController>();
+                if(bot != null)
                 {
                     int dmg = Random.Range(damage / 2, damage);
-                    tmp2.GetHit(dmg);
+                    bot.GetHit(dmg);
                     Debug.Log("Animal " + other.gameObject.name + " suffers " + dmg + " damage");
-                    BotController tmp = other.gameObject.GetComponent<BotController>();
-                    if (tmp != null)
+                    if (bot != null)
                     {
-                        transform.parent = tmp.transform;
+                        transform.parent = bot.transform;
                       
                     }
                     else

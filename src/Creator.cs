@@ -15,16 +15,16 @@ public class Creator : MonoBehaviour {
     public Material On;
     public Material Of;
     private GameController gc;
-    private float tk;
-    private float tkr;
-    private MeshFilter rend;
-    private MeshRenderer RendMesh;
-    private Slider slide;
+    private float gridStep;
+    private float yawStep;
+    private MeshFilter meshFilter;
+    private MeshRenderer meshRenderer;
+    private Slider slider;
     public Vector3 offsetPosition;
     public Vector3 offsetRotation;
     public Vector3 offsetScale;
     public ItemType type;
-    private bool canbuild;
+    private bool onWater;
 
     void Awake ()
     {   
@@ -34,19 +34,19 @@ public class Creator : MonoBehaviour {
         gc.btnCreator.transform.localScale = new Vector3(0,0,0);
         gc.Slider.transform.localScale = new Vector3(0,0,0);
         fbGridSize = gc.fbGridSize;
-        tk = fbGridSize * 2;
-        tkr = 45f;
-        rend = GetComponent<MeshFilter>();
-        RendMesh = GetComponent<MeshRenderer>();
-        slide = GameController.Instance.Slider.GetComponent<Slider>();
+        gridStep = fbGridSize * 2;
+        yawStep = 45f;
+        meshFilter = GetComponent<MeshFilter>();
+        meshRenderer = GetComponent<MeshRenderer>();
+        slider = GameController.Instance.Slider.GetComponent<Slider>();
     }
     	
 	void UpdateObj (ItemType it ,Transform tr, int k = 2) 
     {
-        tk = fbGridSize * k;
+        gridStep = fbGridSize * k;
 
         // Yaw is the slider value times two plus the offset: a slider value of 45 adds 90°.
-        tr.eulerAngles = new Vector3(offsetRotation.x, slide.value * 2 + offsetRotation.y, offsetRotation.z);
+        tr.eulerAngles = new Vector3(offsetRotation.x, slider.value * 2 + offsetRotation.y, offsetRotation.z);
 
         tr.position = new Vector3(target.position.x, target.position.y, target.position.z);
         tr.position += offsetPosition;
@@ -59,14 +59,14 @@ public class Creator : MonoBehaviour {
     {
         if(objtype == ItemType.Boat)
         {
-            if (canbuild)
+            if (onWater)
             {
-                RendMesh.material = On;
+                meshRenderer.material = On;
                 gc.btnCreator.transform.localScale = new Vector3(1, 1, 1);
             }
             else
             {
-                RendMesh.material = Of;
+                meshRenderer.material = Of;
                 gc.btnCreator.transform.localScale = new Vector3(0, 0, 0);
             }
         }
@@ -77,7 +77,7 @@ public class Creator : MonoBehaviour {
     /// </summary>
     public void UpdateObj2(GameObject obj)
     {
-        rend.mesh = obj.GetComponent<ReferenceOnMeshFilter>().Mesh.mesh;
+        meshFilter.mesh = obj.GetComponent<ReferenceOnMeshFilter>().Mesh.mesh;
         transform.localScale = obj.transform.localScale;
         transform.rotation = obj.transform.rotation;
 
@@ -96,7 +96,7 @@ public class Creator : MonoBehaviour {
     {
         if (other.gameObject.layer == LayerMask.NameToLayer("Water"))
         {
-            canbuild = true;
+            onWater = true;
         }
     }
 
@@ -104,7 +104,7 @@ public class Creator : MonoBehaviour {
     {
         if (other.gameObject.layer == LayerMask.NameToLayer("Water"))
         {
-            canbuild = false;
+            onWater = false;
         }
     }
 
@@ -116,7 +116,7 @@ public class Creator : MonoBehaviour {
                 tr.position += new Vector3(0, 0.2f, 0);
                 // Snaps the player's yaw to 45° steps, then adds 90: yaw 100 rounds to 2 steps,
                 // giving 90 + 90 = 180.
-                tr.rotation = Quaternion.Euler(0, Mathf.Round(plrtr.rotation.eulerAngles.y / tkr) * tkr + 90f, 0);
+                tr.rotation = Quaternion.Euler(0, Mathf.Round(plrtr.rotation.eulerAngles.y / yawStep) * yawStep + 90f, 0);
                 break;
 
             case ItemType.BTable:

@@ -517,29 +517,29 @@ public class GameController : MonoBehaviour
         if (lootsInRange.Count(l => l != null) > 0)
         {
 
-            LootItem loo;
-            Collider col1 = lootsInRange.FirstOrDefault(l => l != null);
-            loo = col1.GetComponent<LootItem>();
+            LootItem loot;
+            Collider lootCollider = lootsInRange.FirstOrDefault(l => l != null);
+            loot = lootCollider.GetComponent<LootItem>();
 
-            if (loo != null)
+            if (loot != null)
             {
-                if (!loo.IsMoneyTresure)
+                if (!loot.IsMoneyTresure)
                 {
-                    if (loo.doDestroyObject)// Если объект поднимают , а не открывают
+                    if (loot.doDestroyObject)// Если объект поднимают , а не открывают
                     {
-                        if (!loo.canLoot) return;
-                        loo.canLoot = false;
-                        loo.lootsCount--;
+                        if (!loot.canLoot) return;
+                        loot.canLoot = false;
+                        loot.lootsCount--;
                         weaponController.playingPanel.SetActive(true);
-                        if (loo.type == ItemType.Fish)
+                        if (loot.type == ItemType.Fish)
                         {
-                            int litpercent = UnityEngine.Random.Range(0, 100);
-                            if (litpercent < 20) LootTheItem(loo);
+                            int catchRoll = UnityEngine.Random.Range(0, 100);
+                            if (catchRoll < 20) LootTheItem(loot);
                         }
-                        else LootTheItem(loo);
+                        else LootTheItem(loot);
                         SetPause(false);
-                        if (!canloot) { loo.canLoot = true; loo.lootsCount++; }   // refused: the item stays
-                        else if (loo.parentSI != null) loo.parentSI.SetActive(false); else if (!loo.IsWater) Destroy(loo.gameObject);
+                        if (!canloot) { loot.canLoot = true; loot.lootsCount++; }   // refused: the item stays
+                        else if (loot.parentSI != null) loot.parentSI.SetActive(false); else if (!loot.IsWater) Destroy(loot.gameObject);
                         btnLoot.SetActive(false);
                     }
                     else
@@ -547,31 +547,31 @@ public class GameController : MonoBehaviour
                         SetPause(true);
                         weaponController.BoxPanel.SetActive(true);
                         weaponController.playingPanel.SetActive(false);
-                        Loot2backpack(loo);
+                        Loot2backpack(loot);
                         btnLoot.SetActive(false);
 
                     }
                 }
                 else
                 {
-                    scores += loo.money;
-                    Destroy(loo.gameObject);
+                    scores += loot.money;
+                    Destroy(loot.gameObject);
                 }
             }
             
 
             if (canloot)
             {
-                if (loo == null || loo.isFinite)
+                if (loot == null || loot.isFinite)
                 {
-                    if (lootsInRange.Contains(col1))
+                    if (lootsInRange.Contains(lootCollider))
                     {
-                        lootsInRange.Remove(col1);
+                        lootsInRange.Remove(lootCollider);
                     }
-                    if (loo != null && loo.doDestroyObject && loo.type != ItemType.Bottle && loo.type != ItemType.Fish && loo.parentSI == null)
+                    if (loot != null && loot.doDestroyObject && loot.type != ItemType.Bottle && loot.type != ItemType.Fish && loot.parentSI == null)
                     {
                        
-                        Destroy(col1.gameObject);
+                        Destroy(lootCollider.gameObject);
                        
                     }
                 }
@@ -604,14 +604,14 @@ public class GameController : MonoBehaviour
         Box_pack.Instance.MaxSize = item.MaxSize;
         Box_pack.Instance.CurrentSize = item.CurrenSize;
         InventoryBackpackBox.Instance.GatherAllitem();
-        ItemType[] wlt = new ItemType[item.whatToLoot.Length];
-        int[] cntt = new int[item.whatToLoot.Length];
+        ItemType[] types = new ItemType[item.whatToLoot.Length];
+        int[] counts = new int[item.whatToLoot.Length];
         for (int i = 0; i < item.whatToLoot.Length; i++)
         {
-            wlt[i] = item.whatToLoot[i].type;
-            cntt[i] = item.whatToLoot[i].count;
+            types[i] = item.whatToLoot[i].type;
+            counts[i] = item.whatToLoot[i].count;
         }
-        Loot2backpack(wlt, cntt);
+        Loot2backpack(types, counts);
     }
 
     public void Loot2backpack(ItemType[] type, int[] count)
@@ -793,14 +793,14 @@ public class GameController : MonoBehaviour
         ItemStats item = ItemsSetup.Instance.itemsDictionary[type];
         if (item is ClothesStats)
         {
-            ClothesStats ct = item as ClothesStats;
-            if (!Slots.ContainsKey(ct.slot))
+            ClothesStats clothes = item as ClothesStats;
+            if (!Slots.ContainsKey(clothes.slot))
             {
                 if (ConsumeItem(type))
                 {
-                    Slots.Add(ct.slot, type);
-                    UpdateWear(ct);
-                    playerData.ChangeMaxStats(ct.AddHealth, ct.AddEnergy, ct.AddWarm, ct.WarmCoaf);
+                    Slots.Add(clothes.slot, type);
+                    UpdateWear(clothes);
+                    playerData.ChangeMaxStats(clothes.AddHealth, clothes.AddEnergy, clothes.AddWarm, clothes.WarmCoaf);
                 }
             }
         }
@@ -811,11 +811,11 @@ public class GameController : MonoBehaviour
         ItemStats item = ItemsSetup.Instance.itemsDictionary[type];
         if (item is ClothesStats)
         {
-            ClothesStats ct = item as ClothesStats;
-            if (Slots.ContainsKey(ct.slot))
+            ClothesStats clothes = item as ClothesStats;
+            if (Slots.ContainsKey(clothes.slot))
             {
-                UpdateWear(ct);
-                playerData.ChangeMaxStats(ct.AddHealth, ct.AddEnergy, ct.AddWarm, ct.WarmCoaf);
+                UpdateWear(clothes);
+                playerData.ChangeMaxStats(clothes.AddHealth, clothes.AddEnergy, clothes.AddWarm, clothes.WarmCoaf);
             }
         }
 
@@ -826,13 +826,13 @@ public class GameController : MonoBehaviour
         ScreenGameGUI.SetActive(!on);
         intro.SetActive(on);
 
-        Color JOYColor = Color.white;
+        Color joyColor = Color.white;
         if (on)
         {
-            JOYColor.a = 0;
+            joyColor.a = 0;
         }
 
-        joy.transform.GetChild(0).GetComponent<Image>().color = JOYColor;
+        joy.transform.GetChild(0).GetComponent<Image>().color = joyColor;
     }
 
     public void OpenTutor()
@@ -942,7 +942,7 @@ public class GameController : MonoBehaviour
 
         Debug.Log("DELETOOL");
         PlayerPrefs.SetInt("t", 1);
-        cccrtb = true;
+        reloadPending = true;
     }
 
     private void ClearItem(ItemType it)
@@ -986,8 +986,8 @@ public class GameController : MonoBehaviour
     public int lootINcase;
     public int maxIncase;
 
-    bool cccrtb = false;
-    float cccrt = 0;
+    bool reloadPending = false;
+    float reloadTimer = 0;
 
     GameObject go;
 
@@ -1052,14 +1052,14 @@ public class GameController : MonoBehaviour
     {
         AgreessionControl();
 
-        if (cccrtb)
+        if (reloadPending)
         {
-            cccrt += Time.unscaledDeltaTime;
-            if (cccrt > 0.7f)
+            reloadTimer += Time.unscaledDeltaTime;
+            if (reloadTimer > 0.7f)
             {
                 Application.LoadLevel("game");
                 Time.timeScale = 1.0f;
-                cccrtb = false;
+                reloadPending = false;
             }
         }
     }

@@ -126,44 +126,44 @@ public class MissionCheck : MonoBehaviour
     /// </summary>
     public void RespawnMissionObj()
     {
-        int sp0 = 0;
-        int pc = 0;
+        int placed = 0;
+        int pointTotal = 0;
         for (int i = 0; i < pointCount.Length; i++)
         {
-            pc += pointCount[i];
+            pointTotal += pointCount[i];
         }
-        spawnsFree = new bool[pc];
-        int sfc, sc, sco;
-        sfc = 0;
-        sc = 0;
-        sco = 0;
+        spawnsFree = new bool[pointTotal];
+        int group, point, pointInGroup;
+        group = 0;
+        point = 0;
+        pointInGroup = 0;
         // Places exactly encountersNeed objects, so spawnobjects and pointCount need at least that
         // many entries.
-        while (sp0 < encountersNeed)
+        while (placed < encountersNeed)
         {
             // Range(0,100) yields 0 to 99, so each point is accepted with 49 of 100 values.
             if (Random.Range(0, 100) > 50)
             {
-                spawnobjects[sfc].transform.position = spawnPoints[sc].transform.position;
-                sp0++;
-                sc -= sco;
-                sc += pointCount[sfc++];
-                sco = 0;
+                spawnobjects[group].transform.position = spawnPoints[point].transform.position;
+                placed++;
+                point -= pointInGroup;
+                point += pointCount[group++];
+                pointInGroup = 0;
                 continue;
             }
-            else if (sco == pointCount[sfc] - 1)
+            else if (pointInGroup == pointCount[group] - 1)
             {
                 // Reached at the group's last point, so a placement happens even if every roll
                 // failed.
-                spawnobjects[sfc].transform.position = spawnPoints[sc].transform.position;
-                sp0++;
-                sc -= sco;
-                sc += pointCount[sfc++];
-                sco = 0;
+                spawnobjects[group].transform.position = spawnPoints[point].transform.position;
+                placed++;
+                point -= pointInGroup;
+                point += pointCount[group++];
+                pointInGroup = 0;
                 continue;
             }
-            sco++;
-            sc++;
+            pointInGroup++;
+            point++;
         }
     }
     public void SaveMission()

@@ -14,11 +14,11 @@ public class PlayerController : MonoBehaviour
 
     public int money;
     public Text[] wtxt;
-    WeaponController wc;
+    WeaponController weaponController;
 
     public PlayerData playerData;
 
-    private bool Water;
+    private bool inWater;
     public float weight;
     public FirstPersonController fps;
 
@@ -28,7 +28,7 @@ public class PlayerController : MonoBehaviour
     void Start()
     {
         isActive = true;
-        wc = GetComponent<WeaponController>();
+        weaponController = GetComponent<WeaponController>();
         // Money is kept under the "money" PlayerPrefs key. A first run with no saved key starts
         // with 300.
         money = PlayerPrefs.HasKey("money") ? PlayerPrefs.GetInt("money") : 300;
@@ -50,24 +50,24 @@ public class PlayerController : MonoBehaviour
     }
 
     /// <summary>
-    /// Waits a quarter second, then fills all seven labels, so wtxt and wc.weapons need at least
-    /// seven entries. Each label reads rounds in magazine over magazines times size: 12 in the
-    /// magazine and 3 magazines of 30 show "12/90".
+    /// Waits a quarter second, then fills all seven labels, so wtxt and weaponController.weapons
+    /// need at least seven entries. Each label reads rounds in magazine over magazines times size:
+    /// 12 in the magazine and 3 magazines of 30 show "12/90".
     /// </summary>
     System.Collections.IEnumerator UpdateWGUIALL()
     {
         yield return new WaitForSeconds(0.25f);
         for (int i = 0; i < 7; i++)
         {
-            wtxt[i].text = wc.weapons[i].bulletsInMag.ToString() +
-                    "/" + (wc.weapons[i].bulletsMag * wc.weapons[i].bulletsMagSize).ToString();
+            wtxt[i].text = weaponController.weapons[i].bulletsInMag.ToString() +
+                    "/" + (weaponController.weapons[i].bulletsMag * weaponController.weapons[i].bulletsMagSize).ToString();
         }
     }
 
     public void UpdateWGUI()
     {
-        wtxt[wc.currentWeaponId].text = wc.weapons[wc.currentWeaponId].bulletsInMag.ToString() +
-                "/" + (wc.weapons[wc.currentWeaponId].bulletsMag * wc.weapons[wc.currentWeaponId].bulletsMagSize).ToString();
+        wtxt[weaponController.currentWeaponId].text = weaponController.weapons[weaponController.currentWeaponId].bulletsInMag.ToString() +
+                "/" + (weaponController.weapons[weaponController.currentWeaponId].bulletsMag * weaponController.weapons[weaponController.currentWeaponId].bulletsMagSize).ToString();
     }
 
     private void Update()
@@ -138,7 +138,7 @@ public class PlayerController : MonoBehaviour
     {
         // Energy drops by weight on each check, but only while in water, not in a boat, and
         // actually moving.
-        if (!inboat && Water)
+        if (!inboat && inWater)
         {
             if (fps.m_CharacterController.velocity.sqrMagnitude > 0)
             {
@@ -147,24 +147,24 @@ public class PlayerController : MonoBehaviour
         }
     }
 
-    public void OnTriggerEnter(Collider Coll)
+    public void OnTriggerEnter(Collider other)
     {
         // The flag follows enter and exit on the "Water" layer. With overlapping water volumes,
         // leaving either one clears it.
-        if (Coll.gameObject.layer == LayerMask.NameToLayer("Water"))
+        if (other.gameObject.layer == LayerMask.NameToLayer("Water"))
         {
-            Water = true;
+            inWater = true;
         }
-        if (Coll.CompareTag("Loot")) GameController.Instance.ProcessLoot(Coll, true);
+        if (other.CompareTag("Loot")) GameController.Instance.ProcessLoot(other, true);
     }
 
-    public void OnTriggerExit(Collider Coll)
+    public void OnTriggerExit(Collider other)
     {
-        if (Coll.gameObject.layer == LayerMask.NameToLayer("Water"))
+        if (other.gameObject.layer == LayerMask.NameToLayer("Water"))
         {
-            Water = false;
+            inWater = false;
         }
-        if (Coll.CompareTag("Loot")) GameController.Instance.ProcessLoot(Coll, false);
+        if (other.CompareTag("Loot")) GameController.Instance.ProcessLoot(other, false);
     }
 
 }
