@@ -12,18 +12,18 @@ public class InventoryItemNameRes : MonoBehaviour {
 
 	Text txt;
 
-	ItemType it;
+	ItemType type;
 
 	public void UpdateName(){
 		// When isInventory is false the type comes from inv, otherwise from ing's ingredient.
 		if (!isInventory) {
-			it = inv.type;
+			type = inv.type;
 		} else 
-			it = ing.ingredient.type;
+			type = ing.ingredient.type;
 		// Several types map to an empty string and show no label. Some labels differ from the enum
 		// name: Club shows "Stone Axe", Bottle "Water", seeds the crop name, and Meat and
 		// FriedMeat both "Meat".
-		switch (it) {
+		switch (type) {
 		case ItemType.AnimalSkin:
 			txt.text = "Animal Skin";
 			break;

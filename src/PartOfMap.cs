@@ -2,13 +2,13 @@ using UnityEngine;
 
 public class PartOfMap : MonoBehaviour
 {
-    private float t, vy;
+    private float elapsed, startY;
     public int iPart;
     public GameObject mapa, partmapa;
     public AudioSource coin;
     void Awake()
     {
-        vy = transform.position.y;
+        startY = transform.position.y;
         // Any saved value under the key counts as collected, so collected pieces stay hidden on
         // reload.
         if (PlayerPrefs.HasKey("Mapa"+iPart.ToString()))
@@ -18,9 +18,9 @@ public class PartOfMap : MonoBehaviour
     }
     void Update()
     {
-        t += Time.deltaTime;
+        elapsed += Time.deltaTime;
         // Bobs ±0.15 around the start height, one cycle about every 0.9 seconds (2π/7).
-        transform.position = new Vector3(transform.position.x, vy + Mathf.Sin(t * 7f) * 0.15f, transform.position.z);
+        transform.position = new Vector3(transform.position.x, startY + Mathf.Sin(elapsed * 7f) * 0.15f, transform.position.z);
     }
     void OnTriggerEnter(Collider col)
     {

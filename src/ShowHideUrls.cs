@@ -3,19 +3,19 @@ using UnityEngine;
 public class ShowHideUrls : MonoBehaviour {
 
     public GameObject[] menu;
-    bool b;
+    bool anyMenuActive;
     public GameObject btn1,btn2;
 	// Update is called once per frame
 	void Update () {
         // Both buttons show while any menu object is active and hide when none is. The activeSelf
         // checks skip redundant SetActive calls.
-        b = false;
+        anyMenuActive = false;
         foreach (GameObject g in menu)
         {
             if (g.activeSelf)
-                b = true;
+                anyMenuActive = true;
         }
-        if (b)
+        if (anyMenuActive)
         {
             if (!btn1.activeSelf)
                 btn1.SetActive(true);

@@ -12,8 +12,8 @@ public class Sleeping : MonoBehaviour {
     public Image faderBlack2;
 
     public float timer = 0;
-    bool b;
-    float a;
+    bool recoverPending;
+    float brightness;
 
     /// <summary>
     /// Requires GameController.Instance and its sleep UI fields to be set before this Awake.
@@ -36,7 +36,7 @@ public class Sleeping : MonoBehaviour {
         GameController.Instance.HideJOY();
         GameController.Instance.btnSleep.SetActive(false);
         // Lets the recovery step run once per sleep.
-        b = true;
+        recoverPending = true;
     }
 
     void OnTriggerEnter(Collider col)
@@ -64,29 +64,30 @@ public class Sleeping : MonoBehaviour {
             // reduce time 
             timer -= Time.deltaTime;
             // fade screen
-            a = Mathf.Abs(timer - 3) - 1;
-            // With a = |timer-3|-1 the screen is clear from 6 to 5 seconds, fades out to 4, stays
-            // black from 4 to 2, fades in to 1, then stays clear until 0.
-            if (a > 1)
+            brightness = Mathf.Abs(timer - 3) - 1;
+            // With brightness = |timer-3|-1 the screen is clear from 6 to 5 seconds, fades out to 4,
+            // stays black from 4 to 2, fades in to 1, then stays clear until 0.
+            if (brightness > 1)
             {
                 // clear screen
-                a = 1;
+                brightness = 1;
             }
-            else if (a < 0)
+            else if (brightness < 0)
             {
                 // full black screen, recover player
-                a = 0;
-                // Recovery runs on the first black frame only; b is cleared so it does not repeat.
-                if (b)
+                brightness = 0;
+                // Recovery runs on the first black frame only; recoverPending is cleared so it does
+                // not repeat.
+                if (recoverPending)
                 {
                     daynight.AddTime(0.3f);
                     GameController.Instance.playerData.healthCurrent = GameController.Instance.playerData.healthMax;
                     GameController.Instance.playerData.energyCurrent = GameController.Instance.playerData.energyMax;
-                    b = false;
+                    recoverPending = false;
                 }
             }
-            faderBlack1.color = new Color(0, 0, 0, 1 - a);
-            faderBlack2.color = new Color(0, 0, 0, 1 - a);
+            faderBlack1.color = new Color(0, 0, 0, 1 - brightness);
+            faderBlack2.color = new Color(0, 0, 0, 1 - brightness);
             // then back to default
             if (timer <= 0)
             {

@@ -6,14 +6,14 @@ public class SpawnItems : MonoBehaviour {
 	public bool doRespawn = true;
 	public GameObject itemGO;
 	float _respawnTimer;
-	LootItem li;
+	LootItem lootItem;
 	public float respawnTimerBase = 90.0f;
 	public float randomModifier = 10.0f;
 	// Use this for initialization
 	void Awake () {
 		_respawnTimer = respawnTimerBase;
-		li = itemGO.GetComponent<LootItem>();
-		li.parentSI = this;
+		lootItem = itemGO.GetComponent<LootItem>();
+		lootItem.parentSI = this;
 
 	}
 	
@@ -35,7 +35,7 @@ public class SpawnItems : MonoBehaviour {
 	public void SetActive(bool on)
 	{
 		itemGO.SetActive(on);
-		if (on) li.canLoot = true;
+		if (on) lootItem.canLoot = true;
 
 		itemTaken = !on;
 	}

@@ -11,7 +11,7 @@ public class StatBar : MonoBehaviour {
 
 	public Color barColor = Color.white;
 
-	float dx;
+	float fill;
 
 	public Image indicatorImage;
 
@@ -25,45 +25,45 @@ public class StatBar : MonoBehaviour {
 	/// Clamps to [0, pmax], e.g. with pmax 100 an input of 150 fills the bar fully and -5 empties
 	/// it.
 	/// </summary>
-	public void SetCurrent(int a)
+	public void SetCurrent(int value)
 	{
-		if (a<0) {
+		if (value<0) {
 			pcur = 0;
-		} else if (a>pmax) {
+		} else if (value>pmax) {
 			pcur = pmax;
 		} else 
-			pcur = a;
+			pcur = value;
 		
-		dx = (float)pcur / (float)pmax;
+		fill = (float)pcur / pmax;
 		
-		if (dx > 1f) {
-			dx = 1f;
-		} else if (dx < 0)
-			dx = 0f;
+		if (fill > 1f) {
+			fill = 1f;
+		} else if (fill < 0)
+			fill = 0f;
 		
-		indicatorImage.fillAmount = dx;
+		indicatorImage.fillAmount = fill;
 	}
 
 	/// <summary>
 	/// Zero or negative values are ignored and pmax keeps its previous value.
 	/// </summary>
-	public void SetMax(int a)
+	public void SetMax(int max)
 	{
-		if (a > 0) {
-			pmax = a;
+		if (max > 0) {
+			pmax = max;
 		}
 	}
 
 	// Update is called once per frame
 	void Update () {
 		// Recomputed every frame, so writes straight to pcur also show.
-		dx = (float)pcur / (float)pmax;
+		fill = (float)pcur / pmax;
 
-		if (dx > 1f) {
-			dx = 1f;
-		} else if (dx < 0)
-			dx = 0f;
+		if (fill > 1f) {
+			fill = 1f;
+		} else if (fill < 0)
+			fill = 0f;
 
-		indicatorImage.fillAmount = dx;
+		indicatorImage.fillAmount = fill;
 	}
 }

@@ -10,7 +10,7 @@ namespace AdvertisingPack
         private static bool printDebug = false;
         private Settings fyberSettings = null;
         public string appId = "";
-		private InterstitialProcess interstitialProccess;
+		private InterstitialProcess interstitialProcess;
 
 		private int invokeInterstitialAfterLoad = 0;
 		private int timestamp {
@@ -53,9 +53,9 @@ namespace AdvertisingPack
 			FyberCallback.RequestFail += OnRequestFail;
 			FyberCallback.NativeError += OnNativeError;
 
-			interstitialProccess = new InterstitialProcess();
+			interstitialProcess = new InterstitialProcess();
 			rewardedVideoProcess = new RewardedVideoProcess();
-			interstitialProccess.ExecuteCommand (Command.Request);
+			interstitialProcess.ExecuteCommand (Command.Request);
 			rewardedVideoProcess.ExecuteCommand (Command.Request);
 		}
 
@@ -67,12 +67,12 @@ namespace AdvertisingPack
 		{
 			if (IsInterstitialReady())
 			{
-				interstitialProccess.ExecuteCommand (Command.Invoke);
+				interstitialProcess.ExecuteCommand (Command.Invoke);
 			}
 			else
 			{
 				invokeInterstitialAfterLoad = timestamp;
-				interstitialProccess.ExecuteCommand (Command.Request);
+				interstitialProcess.ExecuteCommand (Command.Request);
 			}
 		}
 
@@ -91,7 +91,7 @@ namespace AdvertisingPack
 
 		public override bool IsInterstitialReady()
 		{
-			return interstitialProccess != null && interstitialProccess.CurrentState == AdState.READY;
+			return interstitialProcess != null && interstitialProcess.CurrentState == AdState.READY;
 		}
 
         public override bool IsRewardedVideoReady()
@@ -118,8 +118,8 @@ namespace AdvertisingPack
 			{
 				// Failed moves REQUESTING back to EMPTY, which is the only state where the
 				// following Request is accepted.
-				interstitialProccess.ExecuteCommand (Command.Failed);
-				interstitialProccess.ExecuteCommand (Command.Request);
+				interstitialProcess.ExecuteCommand (Command.Failed);
+				interstitialProcess.ExecuteCommand (Command.Request);
 			}
 
             if (!IsRewardedVideoReady())
@@ -140,7 +140,7 @@ namespace AdvertisingPack
 			case FyberPlugin.AdFormat.INTERSTITIAL:
 				invokeInterstitialAfterLoad = 0;
 				OnInterstitialImpression.Invoke ();
-				interstitialProccess.ExecuteCommand (Command.Show);
+				interstitialProcess.ExecuteCommand (Command.Show);
 				break;
 			case FyberPlugin.AdFormat.REWARDED_VIDEO:
 				invokeRewardedVideoAfterLoad = 0;
@@ -160,8 +160,8 @@ namespace AdvertisingPack
 			case FyberPlugin.AdFormat.INTERSTITIAL:
 				OnInterstitialFinished.Invoke ();
 				// Finish first returns to EMPTY; Request is rejected from SHOWING or INVOKING.
-				interstitialProccess.ExecuteCommand (Command.Finish);
-				interstitialProccess.ExecuteCommand (Command.Request);
+				interstitialProcess.ExecuteCommand (Command.Finish);
+				interstitialProcess.ExecuteCommand (Command.Request);
 				break;
 			case FyberPlugin.AdFormat.REWARDED_VIDEO:
 				if (printDebug)
@@ -196,14 +196,14 @@ namespace AdvertisingPack
 			{
 			case FyberPlugin.AdFormat.INTERSTITIAL:
 				// Loaded must come first: Invoke is accepted only from READY.
-				interstitialProccess.ExecuteCommand (Command.Loaded, ad);
+				interstitialProcess.ExecuteCommand (Command.Loaded, ad);
 				// Auto-start only if the ad loads within awaitLoading seconds of the recorded
 				// invoke time. With a time of 1000 the ad starts at 1003 (3 <= 3) but not at 1004.
 				// While the recorded time stays 0, the gap is the whole Unix time, so the ad is
 				// never auto-started.
 				if( timestamp - invokeInterstitialAfterLoad <= awaitLoading)
 				{
-					interstitialProccess.ExecuteCommand (Command.Invoke);
+					interstitialProcess.ExecuteCommand (Command.Invoke);
 				}
 				break;
 			case FyberPlugin.AdFormat.REWARDED_VIDEO:
@@ -224,8 +224,8 @@ namespace AdvertisingPack
 			switch (format) 
 			{
 			case FyberPlugin.AdFormat.INTERSTITIAL:
-				interstitialProccess.ExecuteCommand (Command.Failed);
-				interstitialProccess.ExecuteCommand (Command.Request);
+				interstitialProcess.ExecuteCommand (Command.Failed);
+				interstitialProcess.ExecuteCommand (Command.Request);
 				break;
 			case FyberPlugin.AdFormat.REWARDED_VIDEO:
 				rewardedVideoProcess.ExecuteCommand (Command.Failed);
