@@ -104,7 +104,7 @@ public class Box_pack : InventoryPanel
     }
 
     /// <summary>
-    /// type and count are parallel, so count must be at least as long as type. Type value 0 is
+    /// type and count are parallel, so count must be at least as long as type. Fists (type 0) is
     /// skipped. An existing stack is set to the count, not added to, and this overload never checks
     /// MaxSize.
     /// </summary>
@@ -113,7 +113,7 @@ public class Box_pack : InventoryPanel
         for (int i = 0; i < type.Length; i++)
         {
                 InventoryItem item;
-                    if ((int)type[i] != 0)
+                    if (type[i] != ItemType.Fists)
                     {
                         if (itemsDictionary.ContainsKey(type[i]))
                         {

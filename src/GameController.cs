@@ -18,7 +18,7 @@ public class GameController : MonoBehaviour
         {
             if (_instance == null)
             {
-                _instance = FindObjectOfType(typeof(GameController)) as GameController;
+                _instance = FindObjectOfType<GameController>();
                 if (_instance == null)
                 {
                     GameObject gc = new GameObject("GameController");

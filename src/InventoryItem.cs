@@ -105,7 +105,7 @@ public class InventoryItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
 				var canvas = FindObjectOfType<Canvas>();
 				var go = new GameObject("floatingParent");
 				go.transform.SetParent(canvas.transform, false);
-				var rectTransform = go.AddComponent<RectTransform>();
+				go.AddComponent<RectTransform>();
 				_floatingParent = go.transform;
 			}
 			return _floatingParent;

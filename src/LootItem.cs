@@ -46,17 +46,17 @@ public class LootItem : MonoBehaviour
                 for (int i = 0; i < whatToLoot.Length; i++)
                 {
                     whatToLoot[i] = new CraftingIngredient();
-                    // Each slot takes the first key that passes the roll with usingType 0 or Eat
-                    // and a non-zero type. The roll passes for RandomK + 1 of 100 values: 60 gives
+                    // Each slot takes the first key that passes the roll with usingType NotSet or
+                    // Eat and a type other than Fists. The roll passes for RandomK + 1 of 100 values: 60 gives
                     // 61%. If nothing passes, the slot keeps count 0.
                     foreach (var it in ItemsSetup.Instance.itemsDictionary.Keys)
                     {
                         if (Random.Range(0, 100) <= RandomK)
                         {
                             var itemStats = ItemsSetup.Instance.itemsDictionary[it];
-                            if ((int)itemStats.usingType == 0 || itemStats.usingType == ItemUsingType.Eat)
+                            if (itemStats.usingType == ItemUsingType.NotSet || itemStats.usingType == ItemUsingType.Eat)
                             {
-                                if ((int)itemStats.type != 0)
+                                if (itemStats.type != ItemType.Fists)
                                 {
                                     whatToLoot[i].type = it;
                                     // 1 or 2.

@@ -44,7 +44,7 @@ public class RecipeDetails : MonoBehaviour {
 
 		foreach (CraftingIngredient ingredient in recipe.ingredients)
 		{
-			GameObject go = Instantiate(ingredientPrefab) as GameObject;
+			GameObject go = Instantiate(ingredientPrefab);
 			IngredientItem item = go.GetComponent<IngredientItem>();
 			item.ingredient = ingredient;
 			item.transform.SetParent(ingredientsGrid, false);

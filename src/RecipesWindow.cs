@@ -79,7 +79,7 @@ public class RecipesWindow : MonoBehaviour {
                 // Only recipes in the player's current recipe list are shown.
                 if (craftingRecipe.recList == GameController.Instance.playerData.recList)
                 {
-                    GameObject go = Instantiate(recipeItemPrefab) as GameObject;
+                    GameObject go = Instantiate(recipeItemPrefab);
                     RecipeItem item = go.GetComponent<RecipeItem>();
                     item.craftingRecipe = craftingRecipe;
 
@@ -119,7 +119,7 @@ public class RecipesWindow : MonoBehaviour {
                 // recipe is listed.
                 if (craftingRecipe.recList.ToString() == recipetype)
                 {
-                    GameObject go = Instantiate(recipeItemPrefab) as GameObject;
+                    GameObject go = Instantiate(recipeItemPrefab);
                     RecipeItem item = go.GetComponent<RecipeItem>();
                     item.craftingRecipe = craftingRecipe;
 
@@ -166,7 +166,6 @@ public class RecipesWindow : MonoBehaviour {
 				}
 			}
 			ColorBlock buttonColors = item.button.colors;
-			Sprite spr = item.GetComponent<Image> ().sprite;
 			buttonColors.normalColor = isEnough ? activeColor : inactiveColor;
 			// Highlighted matches normal so hovering does not hide the availability colour.
 			buttonColors.highlightedColor = buttonColors.normalColor;

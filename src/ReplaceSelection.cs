@@ -13,7 +13,7 @@ public class ReplaceSelection : MonoBehaviour {
 		if (replacement != null) {
 			replacement.hideFlags = HideFlags.DontSave;
 			if (Input.GetKeyDown (KeyCode.Space)) {
-				GameObject newObject = Instantiate (replacement, transform.position,transform.rotation) as GameObject;
+				GameObject newObject = Instantiate (replacement, transform.position,transform.rotation);
 				newObject.transform.SetParent(transform.parent);
 			}
 		}

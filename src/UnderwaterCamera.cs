@@ -25,7 +25,7 @@ public class UnderwaterCamera : MonoBehaviour {
 	void Awake() 
 	{
 		// The water height is read once, so moving waterTrf later has no effect.
-		waterLevel = waterTrf.transform.position.y;
+		waterLevel = waterTrf.position.y;
 		if (cam == null)
 		{
 		cam = GetComponent<Camera>();
