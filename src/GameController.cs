@@ -52,7 +52,6 @@ public class GameController : MonoBehaviour
     public WeaponController weaponController;
     public PlayerData playerData;
     [HideInInspector] public Transform pltr;
-    private Dictionary<Slot, bool> _Slots;
 
     [Header("Параметры ботов")]
     public int botMax;
@@ -988,11 +987,6 @@ public class GameController : MonoBehaviour
 
     bool reloadPending = false;
     float reloadTimer = 0;
-
-    GameObject go;
-
-    float ktk;
-    float ktk2;
 
 	void OnDisable() {
         LANRIDORCheatGUI.OnAddMoney -= ChangeMoney;

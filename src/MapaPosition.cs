@@ -9,7 +9,6 @@ public class MapaPosition : MonoBehaviour {
 
     Transform tr;
     public Transform pltr;
-    RectTransform rt;
     void Awake () {
         tr = transform;
         pltr = GameObject.Find("FPSController").transform;
