@@ -73,16 +73,7 @@ public class Arrow : MonoBehaviour {
                     int dmg = Random.Range(damage / 2, damage);
                     bot.GetHit(dmg);
                     Debug.Log("Animal " + other.gameObject.name + " suffers " + dmg + " damage");
-                    if (bot != null)
-                    {
-                        transform.parent = bot.transform;
-                      
-                    }
-                    else
-                    {
-                        transform.parent = other.transform;
-                       
-                    }
+                    transform.parent = bot.transform;
                 }
             }
             else
